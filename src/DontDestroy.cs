@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// This component has no body and adds no behaviour of its own.
+/// </summary>
+[System.Serializable]
+public class DontDestroy : MonoBehaviour {}

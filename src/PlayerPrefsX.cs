@@ -1,0 +1,181 @@
+using UnityEngine;
+using System;
+using System.Text;
+
+/// <summary>
+/// Arrays are stored as a single string joined with '|' (or a given separator), which must not
+/// appear inside any element.
+/// </summary>
+[System.Serializable]
+public class PlayerPrefsX : MonoBehaviour {
+
+    public static bool SetVector3(string key, Vector3 vector) {
+        
+        float[] floatArray = { vector.x, vector.y, vector.z };
+        return PlayerPrefsX.SetFloatArray(key, floatArray);
+        
+    }
+    
+    public static Vector3 GetVector3(string key) {
+        
+        float[] floatArray = PlayerPrefsX.GetFloatArray(key);
+        // A missing or short entry gives the zero vector.
+        if(floatArray.Length >= 3) {
+            Vector3 temp = new Vector3(floatArray[0], floatArray[1], floatArray[2]);
+            return temp;
+        }else {
+            return Vector3.zero;
+        }
+    }    
+    
+    public static string GetVector3String(Vector3 vector) {
+        
+        float[] floatArray = { vector.x, vector.y, vector.z };
+        StringBuilder builder = new StringBuilder();
+        int i;
+        for (i = 0; i < floatArray.Length - 1; i++) {
+            // Floats are formatted with the current culture, so a comma decimal separator changes
+            // both the stored text and the signature text.
+            builder.Append(floatArray[i]).Append("|");
+        }
+        builder.Append(floatArray[i]);
+        return builder.ToString();
+
+    }
+    
+	public static bool SetIntArray(string key, int[] intArray) {
+		StringBuilder builder = new StringBuilder();
+		int i;
+		// An empty array throws at the final Append, because i is 0 there and index 0 does not
+		// exist.
+		for (i = 0; i < intArray.Length - 1; i++) {
+			builder.Append(intArray[i]).Append("|");
+		}
+		builder.Append(intArray[i]);
+
+		try {
+			PlayerPrefs.SetString(key, builder.ToString());
+		} catch (Exception) {
+			return false;
+		}
+		return true;
+	}
+
+	public static int[] GetIntArray(string key) {
+		if (PlayerPrefs.HasKey(key)) {
+			// A stored empty string splits into one empty element, and int.Parse then throws.
+			string[] tempArray = PlayerPrefs.GetString(key).Split(char.Parse("|"));
+			int[] intArray = new int[tempArray.Length];
+			for (int i = 0; i < tempArray.Length; i++) {
+				intArray[i] = int.Parse(tempArray[i]);
+			}
+			return intArray;
+		}
+		return new int[] {};
+	}
+	
+	/// <summary>
+	/// The default array is used only when the key is absent. A stored array is returned whatever
+	/// its length.
+	/// </summary>
+	public static int[] GetIntArray(string key, int defaultValue, int defaultSize) {
+		int[] tempArray;
+		if(PlayerPrefs.HasKey(key)) {
+			tempArray = GetIntArray(key);
+		}else {
+			tempArray = new int[defaultSize];
+			for(int i=0;i<defaultSize;i++){
+				tempArray[i] = defaultValue;
+			}
+		}
+		return tempArray;
+	}
+
+	public static bool SetFloatArray(string key, float[] floatArray) {
+		StringBuilder builder = new StringBuilder();
+		int i;
+		for (i = 0; i < floatArray.Length - 1; i++) {
+			builder.Append(floatArray[i]).Append("|");
+		}
+		builder.Append(floatArray[i]);
+		
+		try {
+			PlayerPrefs.SetString(key, builder.ToString());
+		} catch (Exception) {
+			return false;
+		}
+		return true;
+	}
+
+	public static float[] GetFloatArray(string key) {
+		if (PlayerPrefs.HasKey(key)) {
+			string[] tempArray = PlayerPrefs.GetString(key).Split(char.Parse("|"));
+			float[] floatArray = new float[tempArray.Length];
+			for (int i = 0; i < tempArray.Length; i++) {
+				// Parsing uses the current culture, so text written under a different culture may
+				// fail to parse or give other numbers.
+				floatArray[i] = float.Parse(tempArray[i]);
+			}
+			return floatArray;
+		}
+		return new float[] {};
+	}		
+	
+	public static float[] GetFloatArray(string key, float defaultValue, int defaultSize) {
+		float[] tempArray;
+		if(PlayerPrefs.HasKey(key)) {
+			tempArray = GetFloatArray(key);
+		}else {
+			tempArray = new float[defaultSize];
+			for(int i=0;i<defaultSize;i++){
+				tempArray[i] = defaultValue;
+			}
+		}
+		return tempArray;
+	}
+
+	public static bool SetStringArray(string key, string[] stringArray, char separator) {
+		string joined = string.Join(separator.ToString(), stringArray);
+		try {
+			PlayerPrefs.SetString(key, joined);
+		} catch (Exception) {
+			return false;
+		}
+		return true;
+	}
+
+	public static bool SetStringArray(string key, string[] stringArray) {
+		// Newline is the default separator for string arrays.
+		return SetStringArray(key, stringArray, char.Parse("\n"));
+	}
+
+	public static string[] GetStringArray(string key, char separator) {
+		if (PlayerPrefs.HasKey(key)) {
+			return PlayerPrefs.GetString(key).Split(separator);
+		}
+		return new string[] {};
+	}
+
+	public static string[] GetStringArray(string key) {
+		if (PlayerPrefs.HasKey(key)) {
+			return PlayerPrefs.GetString(key).Split(char.Parse("\n"));
+		}
+		return new string[] {};
+	}
+	public static string[] GetStringArray(string key, char separator, string defaultValue, int defaultSize) {
+		string[] tempArray;
+		if(PlayerPrefs.HasKey(key)) {
+			tempArray = PlayerPrefs.GetString(key).Split(separator);
+		}else {
+			tempArray = new string[defaultSize];
+			for(int i=0;i<defaultSize;i++){
+				tempArray[i] = defaultValue;
+			}
+		}
+		return tempArray;
+	}
+
+	public static string[] GetStringArray(string key, string defaultValue, int defaultSize) {
+		return GetStringArray(key, char.Parse("\n"), defaultValue, defaultSize);
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+/// <summary>
+/// Button that shows a popup with the title, text and style set in the inspector; the defaults are
+/// a help-style placeholder.
+/// </summary>
+[Serializable]
+public class Store_Popup_Button : MonoBehaviour
+{
+	public string MsgTitle;
+	public string MsgText;
+	public PopupMgrStyle Style;
+
+	public Store_Popup_Button()
+	{
+		MsgTitle = "help";
+		MsgText = "My Message Here";
+		Style = PopupMgrStyle.help;
+	}
+
+	public virtual void Awake()
+	{
+		button_generic_tap button = ((UnityEngine.Component)this).GetComponent<button_generic_tap>();
+		button.SetDelegate(new CompilerGenerated.ad(((Store_Popup_Button)this).OnPress));
+	}
+
+	public virtual void OnPress()
+	{
+		PopupMgr.ShowPopup(MsgTitle, MsgText, Style);
+	}
+
+	public virtual void Main()
+	{
+	}
+}

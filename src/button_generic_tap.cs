@@ -1,0 +1,131 @@
+using System;
+
+#pragma warning disable 109
+[System.Serializable]
+public class button_generic_tap : UnityEngine.MonoBehaviour{
+    public string ButtonPressAnimName;
+    public string ButtonUnPressAnimName;
+    public string ButtonDisabledName;
+    public Boo.Lang.ICallable ButtonPressDelegate;
+    public bool UnpressOnSelection;
+    public bool RespondToBackButton;
+    private PackedSprite sprite;
+    private bool isDisabled;
+    private ButtonBoing boing;
+    private UnityEngine.Vector3 origPos;
+    public button_generic_tap() {
+        this.ButtonPressAnimName = "Press";
+        this.ButtonUnPressAnimName = "UnPress";
+        this.ButtonDisabledName = "Disabled";
+    }
+    /// <summary>
+    /// show is an untyped object converted with Boo truthiness, so callers can pass bool or other
+    /// values.
+    /// </summary>
+    public  virtual new void Show(object show) {
+        this.sprite.Hide(!Boo.Lang.Runtime.RuntimeServices.ToBool(show));
+        if(Boo.Lang.Runtime.RuntimeServices.ToBool(show)) {
+            this.sprite.StopAnim();
+            this.sprite.PlayAnim(this.ButtonUnPressAnimName);
+            if(null != this.boing) {
+                this.boing.Boing();
+            }
+            // x and z are restored from the local position captured in Awake, undoing the
+            // offscreen move made by hiding; y is left unchanged.
+            float num1 = this.origPos.x;
+            UnityEngine.Vector3 position1;
+            position1 = gameObject.transform.localPosition;
+            position1.x = num1;
+            gameObject.transform.localPosition = position1;
+            float num2 = this.origPos.z;
+            UnityEngine.Vector3 position2;
+            position2 = gameObject.transform.localPosition;
+            position2.z = num2;
+            gameObject.transform.localPosition = position2;
+        }
+        else {
+            // Hiding also moves the object to world x = 1024 so it sits outside the touch area;
+            // this is a world position, while Show restores a local one.
+            float num3 = 1024;
+            UnityEngine.Vector3 position3;
+            position3 = gameObject.transform.position;
+            position3.x = num3;
+            gameObject.transform.position = position3;
+        }
+    }
+    public  virtual new void SetDisabled(bool disabled) {
+        // Repeated calls with the same value do nothing, so the boing is not replayed.
+        if(disabled != this.isDisabled) {
+            this.isDisabled = disabled;
+            this.sprite.StopAnim();
+            if(disabled) {
+                this.sprite.PlayAnim(this.ButtonDisabledName);
+            }
+            else {
+                this.sprite.PlayAnim(this.ButtonUnPressAnimName);
+                if(null != this.boing) {
+                    this.boing.Boing();
+                }
+            }
+        }
+    }
+    public  virtual new bool IsDisabled() {
+        return this.isDisabled;
+    }
+    public  virtual new void SetDelegate(Boo.Lang.ICallable @delegate) {
+        this.ButtonPressDelegate = @delegate;
+    }
+    public  virtual new void Awake() {
+        // Awake caches the sprite and starting position; Show or SetDisabled called before Awake
+        // would see a null sprite.
+        this.sprite = this.gameObject.GetComponent<PackedSprite>();
+        this.origPos = this.gameObject.transform.localPosition;
+        this.boing = this.gameObject.GetComponent<ButtonBoing>();
+    }
+    public  virtual new void Update() {
+        // Hidden or disabled buttons ignore touches and the back key entirely.
+        if(!this.sprite.IsHidden() && ! this.isDisabled) {
+            int state = ButtonUtil.State(this.gameObject);
+            if(state == ButtonUtil.BUTTON_PRESSED) {
+                this.sprite.StopAnim();
+                this.sprite.PlayAnim(this.ButtonPressAnimName);
+            }
+            else if(state == ButtonUtil.BUTTON_ABORTED) {
+                this.sprite.StopAnim();
+                this.sprite.PlayAnim(this.ButtonUnPressAnimName);
+            }
+            else if(state == ButtonUtil.BUTTON_RELEASED || this.RespondToBackButton && InputManager.isBackButtonPressed()) {
+                if(this.UnpressOnSelection) {
+                    this.sprite.StopAnim();
+                    this.sprite.PlayAnim(this.ButtonUnPressAnimName);
+                }
+                // Boo's equality operator is used because the delegate is typed as ICallable; with
+                // no delegate set, a release only animates.
+                if(!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.ButtonPressDelegate,null)) {
+                    this.ButtonPressDelegate.Call(new object[]{});
+                }
+            }
+        }
+    }
+    public  virtual new void Main() {
+    }
+}
+
+/// <summary>
+/// Adapts a parameterless System.Action to Boo's ICallable so C# methods can be passed to
+/// SetDelegate.
+/// </summary>
+internal sealed class CallableAction : Boo.Lang.ICallable {
+    private readonly System.Action action;
+    public CallableAction(System.Action action) {
+        this.action = action;
+    }
+    /// <summary>
+    /// Any arguments are ignored, and the result is always null.
+    /// </summary>
+    public object Call(object[] args) {
+        this.action();
+        return null;
+    }
+}
+#pragma warning restore 109

@@ -1,0 +1,35 @@
+using System;
+using CompilerGenerated;
+using UnityEngine;
+
+[Serializable]
+public class button_help_popup : MonoBehaviour
+{
+    public string MsgTitle;
+    public string MsgText;
+    public PopupMgrStyle Style;
+
+    public button_help_popup()  //Class constructor.
+    {
+        MsgTitle = "help";
+        MsgText = "My Message Here";
+        Style = PopupMgrStyle.help;
+    }
+
+    public virtual void Awake()  //Returns void.
+    {
+        // Needs a button_generic_tap on this object. Each tap shows the configured title and text
+        // in the chosen popup style.
+        button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
+        button.SetDelegate(new ad(OnPress));
+    }
+
+    public virtual void OnPress()  //Returns void.
+    {
+        PopupMgr.ShowPopup(MsgTitle, MsgText, Style);
+    }
+
+    public virtual void Main()  //Returns void.
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using CompilerGenerated;
+using UnityEngine;
+
+[Serializable]
+public class button_load_level : MonoBehaviour
+    {
+        
+        public string LevelName;
+        
+        private FadeInOut e_Sprite;
+        
+        public button_load_level() //Class constructor.
+        {
+        }
+        
+        public virtual void Awake() //Returns void.
+        {
+            // Needs a button_generic_tap here and a scene object named Fade_Graphics with a
+            // FadeInOut. Find returns null without it, and GetComponent then throws.
+            button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
+            button.SetDelegate(new ad(OnPress));
+            GameObject fader = GameObject.Find("Fade_Graphics");
+            e_Sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
+        }
+        
+        public virtual void OnPress() //Returns void.
+        {
+            // A null or empty LevelName only logs a warning, and no fade starts.
+            if (LevelName != null && LevelName != string.Empty) {
+                e_Sprite.LoadLevelName = LevelName;
+                e_Sprite.fadeOut();
+            }
+            else {
+                Debug.LogWarning("No LevelName specified for button.");
+            }
+        }
+        
+        public virtual void Main() //Returns void.
+        {
+        }
+    }

@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Push while held, Unpush on abort. The sprite must be assigned, because those states use it.
+/// </summary>
+[Serializable]
+public class button_restart : MonoBehaviour
+{
+    public GameObject hitObject;
+
+    public PackedSprite sprite;
+
+    public g_TargetNumber Parent;
+
+    public button_restart()  //Class constructor.
+    {
+    }
+
+    public virtual void Awake()  //Returns void.
+    {
+    }
+
+    public virtual void Update()  //Returns void.
+    {
+        int buttonState = ButtonUtil.State(hitObject);
+        if (buttonState == ButtonUtil.BUTTON_PRESSED)
+        {
+            sprite.StopAnim();
+            sprite.PlayAnim("Push");
+        }
+        else if (buttonState == ButtonUtil.BUTTON_ABORTED)
+        {
+            sprite.StopAnim();
+            sprite.PlayAnim("Unpush");
+        }
+        else if (buttonState == ButtonUtil.BUTTON_RELEASED)
+        {
+        }
+    }
+
+    public virtual void Main()  //Returns void.
+    {
+    }
+}

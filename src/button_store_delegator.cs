@@ -1,0 +1,35 @@
+using System;
+using CompilerGenerated;
+using UnityEngine;
+
+[Serializable]
+public class button_store_delegator : MonoBehaviour
+    {
+        private Boo.Lang.ICallable StoreItemDelegate;
+        
+        public button_store_delegator() //Class constructor.
+        {
+        }
+        
+        public virtual void ForceStoreItemDisplay(bool display) //Returns void.
+        {
+            StoreItemDelegate.Call(new object[]{display});
+        }
+        
+        public virtual void Start() //Returns void.
+        {
+            // Needs a button_generic_toggle on this object. Both touch toggles and ForceToggle
+            // changes arrive in ToggleDelegate.
+            button_generic_toggle button = (button_generic_toggle)gameObject.GetComponent(typeof(button_generic_toggle));
+            button.SetDelegate(new ai(ToggleDelegate));
+        }
+        
+        public virtual void ToggleDelegate(bool toggled) //Returns void.
+        {
+            StoreItemDelegate.Call(new object[]{toggled});
+        }
+        
+        public virtual void Main() //Returns void.
+        {
+        }
+    }

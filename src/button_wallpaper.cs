@@ -1,0 +1,48 @@
+using System;
+using CompilerGenerated;
+using UnityEngine;
+
+[Serializable]
+public class button_wallpaper : MonoBehaviour
+    {
+        public GameObject hitObject;
+        
+        public PackedSprite sprite;
+        
+        public button_wallpaper() //Class constructor.
+        {
+        }
+        
+        public virtual void Awake() //Returns void.
+        {
+        }
+        
+        public virtual void Update() //Returns void.
+        {
+            int buttonState = ButtonUtil.State(hitObject);
+            if (buttonState == ButtonUtil.BUTTON_PRESSED)
+            {
+                sprite.StopAnim();
+                sprite.PlayAnim("Push");
+            }
+            else if (buttonState == ButtonUtil.BUTTON_ABORTED)
+            {
+                sprite.StopAnim();
+                sprite.PlayAnim("Unpush");
+            }
+            else if (buttonState == ButtonUtil.BUTTON_RELEASED)
+            {
+                // Fade_Graphics is looked up on each release, not cached. It must exist with a
+                // FadeInOut at that moment, or this throws.
+                GameObject fader = GameObject.Find("Fade_Graphics");
+                FadeInOut e_sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
+                // The target scene is set before fadeOut starts.
+                e_sprite.LoadLevelName = "menu_wallpapers";
+                e_sprite.fadeOut();
+            }
+        }
+        
+        public virtual void Main() //Returns void.
+        {
+        }
+    }
