@@ -75,7 +75,7 @@ public class AchievementsManager : MonoBehaviour
                 CurrentSentAchievementNumber = -1;
                 CurrentSentScore = -1;
                 GaltanoIDPrepend = "com.elrira.mooniacs.";
-                GoogleIABPublicKey = MooniacsSecurity.doXor("d/w1ugNRx/oUEOkK@{3$m]_,CXqhFx]IL K{\"_wM^hKwF1:BjdF-1{=(FJ.uP8!<2qfqF9VJ~KW\\Vgo81V,:4X6V\\:2Rh'K/q*u^ 0{GP[pnmc}bZ+CC[Y?;_:s}GWof' <SO]R7>;e<7Yk8u`V}G5wLwgY*1ZqS'ZQ0~]b$N`O9TIbOzeC%cH~a[BEuG)MvP9rm~FiIo_L0E(6@P uX2nj=+:_RsfNo;?HawYRT!m8kiJ|)j(IG<V^i\"-=>K0;J!gFzcn3v:!c^\\/i8djyB\"qD$no~0\"E\"iW8algfN.iJZigL&=:Gn8|z\\9$+qN:Xw(/sKY-),Xl!:]RwQGNbdBsI~=+=$`Hjd.e_/uKoBF,-xf'@WfeZ\\{CW;Sany+dE).-hkiFxfJ");
+                GoogleIABPublicKey = SyrorexSecurity.doXor("d/w1ugNRx/oUEOkK@{3$m]_,CXqhFx]IL K{\"_wM^hKwF1:BjdF-1{=(FJ.uP8!<2qfqF9VJ~KW\\Vgo81V,:4X6V\\:2Rh'K/q*u^ 0{GP[pnmc}bZ+CC[Y?;_:s}GWof' <SO]R7>;e<7Yk8u`V}G5wLwgY*1ZqS'ZQ0~]b$N`O9TIbOzeC%cH~a[BEuG)MvP9rm~FiIo_L0E(6@P uX2nj=+:_RsfNo;?HawYRT!m8kiJ|)j(IG<V^i\"-=>K0;J!gFzcn3v:!c^\\/i8djyB\"qD$no~0\"E\"iW8algfN.iJZigL&=:Gn8|z\\9$+qN:Xw(/sKY-),Xl!:]RwQGNbdBsI~=+=$`Hjd.e_/uKoBF,-xf'@WfeZ\\{CW;Sany+dE).-hkiFxfJ");
 		MoveDist = 16f;
 		MoveTime = 2;
 		SecretSendToFacebook = SecretSendToTwitter = true;
@@ -100,6 +100,12 @@ public class AchievementsManager : MonoBehaviour
 			
 			SocialNetworkingManager.facebookDialogCompleted += FacebookPostSuccess_IOS;
 			SocialNetworkingManager.facebookLogin += FacebookLogin_IOS;
+
+			StoreKitManager.purchaseSuccessfulEvent += StorePurchaseSuccessful_IOS;
+			StoreKitManager.purchaseFailedEvent += StorePurchaseFailed_IOS;
+			StoreKitManager.purchaseCancelledEvent += StorePurchaseCancelled_IOS;
+			StoreKitManager.restoreTransactionsFinishedEvent += CheckRestoreSucceeded_IOSStore;
+			StoreKitManager.restoreTransactionsFailedEvent += CheckRestoreFailed_IOSStore;
 
 			LeaderboardNames = new string[]{GaltanoIDPrepend+"score",GaltanoIDPrepend+"selrivo_sent"};
 		}
@@ -214,8 +220,8 @@ public class AchievementsManager : MonoBehaviour
         
         public virtual void InitSocialStuff()
         {
-		InitFacebook(MooniacsSecurity.doXor("Iu^!`1F=l]:tnz3"));
-		InitTwitter(MooniacsSecurity.doXor("K0xY>MP|PrsJG(U{pjgI"), MooniacsSecurity.doXor("!1I(vlqsIXWX?]LLZMi':nj_WaU3V:1<POpHQ`@|ggy"));
+		InitFacebook(SyrorexSecurity.doXor("Iu^!`1F=l]:tnz3"));
+		InitTwitter(SyrorexSecurity.doXor("K0xY>MP|PrsJG(U{pjgI"), SyrorexSecurity.doXor("!1I(vlqsIXWX?]LLZMi':nj_WaU3V:1<POpHQ`@|ggy"));
                 
                 if (IsiOSCompatible && GameCenterBinding.isGameCenterAvailable())
                 {
@@ -233,7 +239,7 @@ public class AchievementsManager : MonoBehaviour
 			retVal = false;
 			if (Application.internetReachability != NetworkReachability.NotReachable)
 			{
-				OpenFeintAndroid.Init("The Mooniacs", MooniacsSecurity.doXor("px@d.pTf?{T;B{L^PPlL]s"), MooniacsSecurity.doXor("|T@HajOP0XM<Hz|Kag}2]PL{Pn-<~r<q6:j$%iFq"), MooniacsSecurity.doXor("I|b%_/"), 0);
+				OpenFeintAndroid.Init("The Mooniacs", SyrorexSecurity.doXor("px@d.pTf?{T;B{L^PPlL]s"), SyrorexSecurity.doXor("|T@HajOP0XM<Hz|Kag}2]PL{Pn-<~r<q6:j$%iFq"), SyrorexSecurity.doXor("I|b%_/"), 0);
 			}
 		}
 		return retVal;
@@ -273,7 +279,7 @@ public class AchievementsManager : MonoBehaviour
         {
                 SaveState();
                 PlayerPrefsSecure.SetInt("TotalTofu", tmpTofuForReset);
-                MooniacsSecurity.CheckInvalidPlayerPrefsIntCritical("TotalTofu");
+                SyrorexSecurity.CheckInvalidPlayerPrefsIntCritical("TotalTofu");
                 tmpTofuForReset = 0;
         }
         

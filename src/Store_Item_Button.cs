@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Boo.Lang;
 using Boo.Lang.Runtime;
 
 /// <summary>

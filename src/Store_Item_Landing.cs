@@ -67,8 +67,8 @@ public class Store_Item_Landing : MonoBehaviour
 		Store_Item_Base storeItemBase = ((UnityEngine.Component)this).gameObject.GetComponent<Store_Item_Base>();
 		storeItemBase.SetShowDelegate(new CompilerGenerated.ai(((Store_Item_Landing)this).Show));
 		PostToFacebookToggle.SetDelegate(new CompilerGenerated.ai(((Store_Item_Landing)this).PostToFacebookToggled));
-		ViewAchievementsButton.SetDelegate(new CompilerGenerated.ad(((Store_Item_Landing)this).ViewAchievements));
-		ViewLeaderboardsButton.SetDelegate(new CompilerGenerated.ad(((Store_Item_Landing)this).ViewLeaderboards));
+		ViewAchievementsButton.SetDelegate(new CallableAction(((Store_Item_Landing)this).ViewAchievements));
+		ViewLeaderboardsButton.SetDelegate(new CallableAction(((Store_Item_Landing)this).ViewLeaderboards));
 	}
 
 	public virtual void ViewAchievements()

@@ -49,8 +49,8 @@ public class Store_Item_Trade : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		TradeButton.SetDelegate(new CompilerGenerated.ad(((Store_Item_Trade)this).Trade));
-		FacebookButton.SetDelegate(new CompilerGenerated.ad(((Store_Item_Trade)this).SendToFacebook));
+		TradeButton.SetDelegate(new CallableAction(((Store_Item_Trade)this).Trade));
+		FacebookButton.SetDelegate(new CallableAction(((Store_Item_Trade)this).SendToFacebook));
 		PurchaseJujusCounter.SetDelegate(new CompilerGenerated.am(((Store_Item_Trade)this).SetTradeAmount));
 		storeItem = ((UnityEngine.Component)this).gameObject.GetComponent<Store_Item_Base>();
 		storeItem.SetShowDelegate(new CompilerGenerated.ai(((Store_Item_Trade)this).Show));

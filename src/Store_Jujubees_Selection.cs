@@ -18,7 +18,7 @@ public class Store_Jujubees_Selection : MonoBehaviour
 	public virtual void Start()
 	{
 		button_generic_tap button = ((UnityEngine.Component)this).gameObject.GetComponent<button_generic_tap>();
-		button.SetDelegate(new CompilerGenerated.ad(((Store_Jujubees_Selection)this).ButtonPressedDelegate));
+		button.SetDelegate(new CallableAction(((Store_Jujubees_Selection)this).ButtonPressedDelegate));
 	}
 
 	public virtual void ButtonPressedDelegate()

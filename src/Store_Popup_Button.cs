@@ -23,7 +23,7 @@ public class Store_Popup_Button : MonoBehaviour
 	public virtual void Awake()
 	{
 		button_generic_tap button = ((UnityEngine.Component)this).GetComponent<button_generic_tap>();
-		button.SetDelegate(new CompilerGenerated.ad(((Store_Popup_Button)this).OnPress));
+		button.SetDelegate(new CallableAction(((Store_Popup_Button)this).OnPress));
 	}
 
 	public virtual void OnPress()

@@ -47,7 +47,7 @@ public class button_followup_social : UnityEngine.MonoBehaviour{
             }
             // Null when no flag is set, so such a button does nothing while online.
             if(linkToOpen != null) {
-                NordeniaSystemUtils.OpenPageInWebView(linkToOpen, isTablet ? 1 : 0);
+                BjjSystemUtils.OpenPageInWebView(linkToOpen, isTablet ? 1 : 0);
             }
         }
         else {

@@ -11,7 +11,7 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
     public bool RespondToBackButton;
     private PackedSprite sprite;
     private bool isDisabled;
-    private ButtonBoing boing;
+    private BoingEffect boing;
     private UnityEngine.Vector3 origPos;
     public button_generic_tap() {
         this.ButtonPressAnimName = "Press";
@@ -80,7 +80,7 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
         // would see a null sprite.
         this.sprite = this.gameObject.GetComponent<PackedSprite>();
         this.origPos = this.gameObject.transform.localPosition;
-        this.boing = this.gameObject.GetComponent<ButtonBoing>();
+        this.boing = this.gameObject.GetComponent<BoingEffect>();
     }
     public  virtual new void Update() {
         // Hidden or disabled buttons ignore touches and the back key entirely.

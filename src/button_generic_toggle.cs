@@ -21,7 +21,7 @@ public class button_generic_toggle : MonoBehaviour
 		
 		private PackedSprite sprite;
 		
-		private d boing;
+		private BoingEffect boing;
 		
 		private bool isToggled;
 		
@@ -138,7 +138,7 @@ public class button_generic_toggle : MonoBehaviour
 		{
 			sprite = (PackedSprite)gameObject.GetComponent(typeof(PackedSprite));
 			origPos = gameObject.transform.localPosition;
-			boing = (d)gameObject.GetComponent(typeof(d));
+			boing = (BoingEffect)gameObject.GetComponent(typeof(BoingEffect));
 		}
 		
 		public virtual void Update() //Returns void.

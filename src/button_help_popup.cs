@@ -21,7 +21,7 @@ public class button_help_popup : MonoBehaviour
         // Needs a button_generic_tap on this object. Each tap shows the configured title and text
         // in the chosen popup style.
         button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
-        button.SetDelegate(new ad(OnPress));
+        button.SetDelegate(new CallableAction(OnPress));
     }
 
     public virtual void OnPress()  //Returns void.

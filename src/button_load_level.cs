@@ -19,7 +19,7 @@ public class button_load_level : MonoBehaviour
             // Needs a button_generic_tap here and a scene object named Fade_Graphics with a
             // FadeInOut. Find returns null without it, and GetComponent then throws.
             button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
-            button.SetDelegate(new ad(OnPress));
+            button.SetDelegate(new CallableAction(OnPress));
             GameObject fader = GameObject.Find("Fade_Graphics");
             e_Sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
         }

@@ -12,7 +12,7 @@ public class button_reset_user_data : MonoBehaviour
         public virtual void Awake() //Returns void.
         {
             button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
-            button.SetDelegate(new ad(VerifyResetUserData));
+            button.SetDelegate(new CallableAction(VerifyResetUserData));
         }
         
         /// <summary>
@@ -39,14 +39,14 @@ public class button_reset_user_data : MonoBehaviour
                 AchievementsManager.instance.ResetAll();
             }
             
-            MooniacsSecurity.ResetAll();
+            SyrorexSecurity.ResetAll();
             
             // An empty list exempts no keys from the erase.
             string[] dontClear = new string[0];
             Utils.ErasePlayerPrefsExcept(dontClear);
             
             // The After hooks run after the erase, so anything they write survives it.
-            MooniacsSecurity.AfterResetAllData();
+            SyrorexSecurity.AfterResetAllData();
             SelrivoBase.AfterResetAllData();
             if (AchievementsManager.instance != null) {
                 AchievementsManager.instance.AfterResetAllData();

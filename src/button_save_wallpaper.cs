@@ -65,7 +65,7 @@ public class button_save_wallpaper : MonoBehaviour
 				"mooniacs_wallpaper", wallpaper_number.ToString()), "_"), res), ".jpg");
 				
 				
-				NordeniaSystemUtils.SaveImageToPhotoAlbum(colorFile);
+				BjjSystemUtils.SaveImageToPhotoAlbum(colorFile);
 				
 				
 				// Only numbers 1 to 3 set a flag. The achievement needs all three flags at 1, so

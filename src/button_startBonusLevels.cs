@@ -32,7 +32,7 @@ public class button_startBonusLevels : MonoBehaviour
     {
 		// Every scene using this button also fades in here and stores menu_menu as Total_Level.
 		button = gameObject.GetComponent<button_generic_tap>();
-        button.SetDelegate(new ad(ButtonPress));
+        button.SetDelegate(new CallableAction(ButtonPress));
         GameObject fader = GameObject.Find("Fade_Graphics");
         e_Sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
         e_Sprite.fadeIn();

@@ -39,11 +39,11 @@ public class g_TargetNumber : MonoBehaviour {
     public GameObject TofuCounter;
     public GameObject HighScoreCounter;
     public GameObject LevelDone;
-    public d LevelDoneBoing;
+    public BoingEffect LevelDoneBoing;
     public PackedSprite NapisObject;
     public PackedSprite MarkObject;
     public PackedSprite NewHighScore;
-    public d NewHighScoreBoing;
+    public BoingEffect NewHighScoreBoing;
     private string thisLevelName;
     public int LocalTofuCounter;
     public int LocalFatTofuCounter;
@@ -171,8 +171,8 @@ public class g_TargetNumber : MonoBehaviour {
         RetryButtonSprite = RetryButton.GetComponent<PackedSprite>();
         NextLevelButtonSprite = NextLevelButton.GetComponent<PackedSprite>();
         BackToMenuSprite = BackToMenu.GetComponent<PackedSprite>();
-        LevelDoneBoing = LevelDone.GetComponent<d>();
-        NewHighScoreBoing = NewHighScore.GetComponent<d>();
+        LevelDoneBoing = LevelDone.GetComponent<BoingEffect>();
+        NewHighScoreBoing = NewHighScore.GetComponent<BoingEffect>();
         SetupFacebookButton();
         SendToFaceBook.Show(false);
         level_done = false;
@@ -505,7 +505,7 @@ public class g_TargetNumber : MonoBehaviour {
                 else SoundManager.PlayOnce(theClip, theVolume, 1);
             }
             numStarsEarned = stars;
-            d frameBoing = Frame.GetComponent<d>();
+            BoingEffect frameBoing = Frame.GetComponent<BoingEffect>();
             frameBoing.Boing();
             NapisObject.Hide(true);
             pushed = true;
@@ -523,7 +523,7 @@ public class g_TargetNumber : MonoBehaviour {
     public virtual void ShowTofuCounter() {
         if (!TofuCounter.active && !level_done) {
             TofuCounter.SetActiveRecursively(true);
-            d boing = TofuCounter.GetComponent<d>();
+            BoingEffect boing = TofuCounter.GetComponent<BoingEffect>();
             boing.Boing();
             SetDepth(tofu_counter2.transform, 30);
             Vector3 levelData = PlayerPrefsSecure.GetVector3(thisLevelName);
@@ -539,7 +539,7 @@ public class g_TargetNumber : MonoBehaviour {
                 }
                 highscore_counter1.Restart();
                 HighScoreCounter.active = true;
-                boing = HighScoreCounter.GetComponent<d>();
+                boing = HighScoreCounter.GetComponent<BoingEffect>();
                 boing.Boing();
                 SetDepth(highscore_counter1.transform, 30);
                 SetDepth(HighScoreMark.transform, 30);
@@ -563,7 +563,7 @@ public class g_TargetNumber : MonoBehaviour {
     public virtual void ShowRetryButton() {
         if (!RetryButton.active) {
             RetryButton.active = true;
-            d boing = RetryButton.GetComponent<d>();
+            BoingEffect boing = RetryButton.GetComponent<BoingEffect>();
             boing.Boing();
         }
     }
@@ -575,7 +575,7 @@ public class g_TargetNumber : MonoBehaviour {
     public virtual void ShowNextButton() {
         if (!NextLevelButton.active) {
             NextLevelButton.active = true;
-            d boing = NextLevelButton.GetComponent<d>();
+            BoingEffect boing = NextLevelButton.GetComponent<BoingEffect>();
             boing.Boing();
         }
     }
@@ -583,7 +583,7 @@ public class g_TargetNumber : MonoBehaviour {
     public virtual void ShowNapis() {
         if (NapisObject.IsHidden()) {
             NapisObject.Hide(false);
-            d boing = NapisObject.GetComponent<d>();
+            BoingEffect boing = NapisObject.GetComponent<BoingEffect>();
             boing.Boing();
         }
     }
@@ -636,7 +636,7 @@ public class g_TargetNumber : MonoBehaviour {
                 submitForm.AddField("LaunchedPower", launchData_Power.ToString());
                 submitForm.AddField("LaunchedTime", launchData_Time.ToString());
                 submitForm.AddField("device", iPhoneSettings.generation.ToString());
-                submitForm.AddField("build", NordeniaSystemUtils.GetBuildVersion());
+                submitForm.AddField("build", BjjSystemUtils.GetBuildVersion());
                 submitForm.AddField("unity", Application.unityVersion);
                 submitForm.AddField("timestamp", Utils.GetTimeStamp().ToString());
                 submitForm.AddField("GameWorld", WorldNumber);
@@ -669,7 +669,7 @@ public class g_TargetNumber : MonoBehaviour {
                     // Only the gain is added to the total. For example, a best of 1500 raised to
                     // 2100 adds 600.
                     int totalScore = Utils.AddToPlayerPrefsSecure("TotalScore", (int)(levelScore - levelData.z));
-                    if (MooniacsSecurity.CheckInvalidPlayerPrefsIntCritical("TotalScore")) {
+                    if (SyrorexSecurity.CheckInvalidPlayerPrefsIntCritical("TotalScore")) {
                         // levelData.z is updated only when the security check passes. The second
                         // write below uses levelData.z, so the new best persists only in that
                         // case.
@@ -677,7 +677,7 @@ public class g_TargetNumber : MonoBehaviour {
                         if (AchievementsManager.instance != null) AchievementsManager.instance.UpdateLeaderboardScore(LEADERBOARDNAMES.SCORE, totalScore);
                         SelrivoBase.PostEvent("new_high_score", string.Empty, "{level:" + level_number + ", total_score:" + totalScore + "}", SelrivoBaseEventQueue.NonCritical);
                         if (PlayerPrefsSecure.HadUnverifiedVector3(Application.loadedLevelName)) {
-                            MooniacsSecurity.PostInvalidPlayerPref(Application.loadedLevelName, 0, string.Empty);
+                            SyrorexSecurity.PostInvalidPlayerPref(Application.loadedLevelName, 0, string.Empty);
                             PlayerPrefsSecure.RemoveUnverifiedVector3(Application.loadedLevelName);
                         }
                     }
@@ -690,7 +690,7 @@ public class g_TargetNumber : MonoBehaviour {
                     // gives 7 - 2 + 10 = 15.
                     tofuEarned = tofuEarned - LocalFatTofuCounter + LocalFatTofuCounter * 5;
                     Utils.AddToPlayerPrefsSecure("TotalTofu", tofuEarned);
-                    MooniacsSecurity.CheckInvalidPlayerPrefsIntCritical("TotalTofu");
+                    SyrorexSecurity.CheckInvalidPlayerPrefsIntCritical("TotalTofu");
                 }
                 if (launchData_WasAutoplay) hintMgr.MarkAutoPlayHintUsed();
                 // oldScore keeps the rank as it was before the first save in this scene.
