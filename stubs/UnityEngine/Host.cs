@@ -34,6 +34,7 @@ namespace UnityEngine
         public static iPhoneGeneration generation = iPhoneGeneration.Unknown;
         public static int screenWidth = 480, screenHeight = 320;
         public static bool quitRequested;
+        private static bool quitSent;
         public static readonly List<string> log = new List<string>();
         public static readonly List<string> openedUrls = new List<string>();
         public static readonly List<string> moviesPlayed = new List<string>();
@@ -51,7 +52,7 @@ namespace UnityEngine
             foreach (GameObject g in scene.ToList()) g.destroyed = true;
             scene.Clear(); toAwake.Clear(); toStart.Clear(); routines.Clear(); toDestroy.Clear();
             Levels.Clear(); levelOrder.Clear(); log.Clear(); openedUrls.Clear(); moviesPlayed.Clear();
-            pendingLevel = null; quitRequested = false;
+            pendingLevel = null; quitRequested = quitSent = false;
             platform = RuntimePlatform.WindowsPlayer;
             reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             generation = iPhoneGeneration.Unknown;
@@ -119,6 +120,11 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
             FlushDestroyed();
+            if (quitRequested && !quitSent)
+            {
+                quitSent = true;
+                Broadcast("OnApplicationQuit");
+            }
             if (pendingLevel != null) ApplyLevelLoad();
         }
 
