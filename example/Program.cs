@@ -3,9 +3,9 @@
 using System;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
-    static GameObject Obj(string name, float x, float y, float z, Transform parent = null)
+    public static GameObject Obj(string name, float x, float y, float z, Transform parent = null)
     {
         var go = new GameObject(name);
         go.transform.parent = parent;
@@ -13,26 +13,29 @@ static class Program
         return go;
     }
 
-    static PackedSprite Sprite(string name, float x, float y, float z, Transform parent = null)
+    public static PackedSprite Sprite(string name, float x, float y, float z, Transform parent = null)
     {
         return Obj(name, x, y, z, parent).AddComponent<PackedSprite>();
     }
 
     // A tappable button: sprite, collider and the tap script.
-    static button_generic_tap Button(string name, float x, float y, float z, Transform parent = null)
+    public static button_generic_tap Button(string name, float x, float y, float z, Transform parent = null)
     {
         GameObject go = Sprite(name, x, y, z, parent).gameObject;
         go.AddComponent<BoxCollider>();
         return go.AddComponent<button_generic_tap>();
     }
 
-    static void BuildBootScene()
+    public static Camera BuildCamera()
     {
         GameObject camera = Obj("Main Camera", 0, 0, -10);
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        return camera.AddComponent<Camera>();
+    }
 
-        // The popup comes first, so that it is set up before anything shows a popup.
+    // The popup, with its blocker collider in front of the scene and its buttons in front of that.
+    public static PopupMgr BuildPopup()
+    {
         GameObject popupObj = Obj("PopupMgr", 0, 0, -1);
         popupObj.AddComponent<BoxCollider>().size = new Vector3(20, 20, 1);
         PopupMgr popup = popupObj.AddComponent<PopupMgr>();
@@ -50,18 +53,37 @@ static class Program
         popup.Gears.MiddleGear = Sprite("MiddleGear", 0, 0, 0, popup.Gears.transform);
         popup.Gears.LargeGear = Sprite("LargeGear", 1, 0, 0, popup.Gears.transform);
         popup.Gears.SelrivoSpr = Sprite("Selrivo", 0, 1, 0, popup.Gears.transform);
+        return popup;
+    }
 
+    public static FadeInOut BuildFade()
+    {
         FadeInOut fade = Obj("Fade_Graphics", 0, 0, -5).AddComponent<FadeInOut>();
         fade.Dot_Pixel = Sprite("Dot_Pixel", 0, 0, 0, fade.transform);
         fade.Loading_Tex = Sprite("Loading_Tex", 0, -3, 0, fade.transform);
         fade.Tip = Sprite("Tip", 0, -4, 0, fade.transform);
+        return fade;
+    }
 
+    // The managers that live across levels.
+    public static AchievementsManager BuildManagers()
+    {
         GameObject managers = Obj("Managers", 0, 0, 0);
         managers.AddComponent<FlurryInitializer>();
         AchievementsManager achievements = managers.AddComponent<AchievementsManager>();
         GameObject plane = Obj("AchievementPlane", 0, 0, 0);
         plane.AddComponent<Renderer>();
         achievements.AchievementPlanePrefab = Host.Prefab(plane);
+        return achievements;
+    }
+
+    public static Bootup_WELMERIA BuildBootScene()
+    {
+        BuildCamera();
+        // The popup comes first, so that it is set up before anything shows a popup.
+        BuildPopup();
+        BuildFade();
+        BuildManagers();
 
         Bootup_WELMERIA boot = Obj("Bootup", 0, 0, 0).AddComponent<Bootup_WELMERIA>();
         GameObject soundDone = Sprite("SoundDone", 0, -1, 1).gameObject;
@@ -80,12 +102,13 @@ static class Program
         boot.LoadLevelScreens.Screens = new[] { Sprite("Screen1", 0, 0, 0, boot.LoadLevelScreens.transform),
                                                 Sprite("Screen2", 0, 0, 0, boot.LoadLevelScreens.transform) };
         boot.LoadLevelScreens.LevelName = "menu_menu";
+        return boot;
     }
 
-    static void Main()
+    public static void Main()
     {
         Host.platform = RuntimePlatform.Android;
-        Host.Levels["bootup"] = BuildBootScene;
+        Host.Levels["bootup"] = () => BuildBootScene();
         Host.LoadLevel("bootup");
         Console.WriteLine("== boot scene loaded as an Android device");
 

@@ -1,4 +1,5 @@
-// The host's part for the tests: a fresh player, and scene objects built as a level would hold them.
+// The host's part for the tests: a fresh player for each test, and scene objects built as a level
+// would hold them (the start's builders in example/ make the shared ones).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -11,20 +12,65 @@ public abstract class World : IDisposable
     {
         Host.Reset();
         // the game's own statics that outlive a scene
-        foreach (var (type, field) in new[] { (typeof(PopupMgr), "isPopupShowing"), (typeof(g_TargetNumber), "AutoPlayHintOnLoad") })
-            type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, false);
+        typeof(PopupMgr).GetField("isPopupShowing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        g_TargetNumber.AutoPlayHintOnLoad = false;
         AchievementsManager.instance = null;
+        DeviceInfo.IsFirstGen = false;
         SoundManager.EnableSound(true);
     }
 
     public void Dispose() { Host.Reset(); }
 
-    /// <summary>A new object of the scene with the given components (the first one is returned).</summary>
-    protected static T Make<T>(string name, params Type[] more) where T : Component, new()
+    protected static GameObject Obj(string name, float x = 0, float y = 0, float z = 0, Transform parent = null)
     {
-        var go = new GameObject(name);
-        T first = go.AddComponent<T>();
-        foreach (Type t in more) go.AddComponent(t);
-        return first;
+        return Program.Obj(name, x, y, z, parent);
     }
+
+    protected static PackedSprite Sprite(string name, float x = 0, float y = 0, float z = 0, Transform parent = null)
+    {
+        return Program.Sprite(name, x, y, z, parent);
+    }
+
+    protected static button_generic_tap TapButton(string name, float x, float y, Transform parent = null)
+    {
+        return Program.Button(name, x, y, 0, parent);
+    }
+
+    /// <summary>A touch script on a sprite with a collider; its hitObject and sprite fields point at them.</summary>
+    protected static T Hit<T>(string name, float x, float y, Transform parent = null) where T : Component, new()
+    {
+        PackedSprite sprite = Sprite(name, x, y, 0, parent);
+        sprite.gameObject.AddComponent<BoxCollider>();
+        T script = sprite.gameObject.AddComponent<T>();
+        typeof(T).GetField("hitObject")?.SetValue(script, sprite.gameObject);
+        typeof(T).GetField("sprite")?.SetValue(script, sprite);
+        return script;
+    }
+
+    /// <summary>The camera and the fade that every menu scene holds.</summary>
+    protected static FadeInOut Menu()
+    {
+        Program.BuildCamera();
+        return Program.BuildFade();
+    }
+
+    /// <summary>Builds a level with the given objects, loads it and runs its first frame.</summary>
+    protected static void Scene(string level, Action build)
+    {
+        Host.Levels[level] = build;
+        Host.LoadLevel(level);
+        Host.Frame();
+    }
+
+    protected static void Tap(Component c) { Host.Tap(c.gameObject); }
+
+    protected static bool RunUntil(Func<bool> done, int frames = 300)
+    {
+        for (int i = 0; i < frames && !done(); i++) Host.Frame();
+        return done();
+    }
+
+    protected static string Anim(Component c) { return c.GetComponent<PackedSprite>().CurrentAnim; }
+
+    protected static string Loaded { get { return Application.loadedLevelName; } }
 }
