@@ -13,11 +13,6 @@ public class Score_Manager : MonoBehaviour {
 	private float shown;
 	private bool counting;
 
-	public virtual void Awake() {
-		if (Text == null)
-			Text = GetComponent<TextMesh>();
-	}
-
 	public virtual void Restart() {
 		counting = false;
 		shown = score;
@@ -41,7 +36,10 @@ public class Score_Manager : MonoBehaviour {
 		}
 	}
 
+	// The text is looked up when first shown, even on an object that is not awake yet.
 	private void Display() {
+		if (Text == null)
+			Text = GetComponent<TextMesh>();
 		if (Text != null)
 			Text.text = ((int)shown).ToString();
 	}

@@ -19,8 +19,6 @@ public class counter_generic : MonoBehaviour {
 	private ICallable NumberChangedDelegate;
 
 	public virtual void Awake() {
-		if (Text == null)
-			Text = GetComponent<TextMesh>();
 		if (UpButton != null)
 			UpButton.SetDelegate(new CallableAction(Up));
 		if (DownButton != null)
@@ -71,7 +69,10 @@ public class counter_generic : MonoBehaviour {
 		}
 	}
 
+	// The text is looked up when first shown, even on an object that is not awake yet.
 	private void Display() {
+		if (Text == null)
+			Text = GetComponent<TextMesh>();
 		if (Text != null)
 			Text.text = ((int)shown).ToString();
 	}
