@@ -1128,6 +1128,7 @@ public class AchievementsManager : MonoBehaviour
         {
                 SetPurchasesRestored();
                 TransactionRestoreInProgress = false;
+                NeedToRestoreTransactions = false;
         }
         
         public virtual void CheckRestoreFailed_IOSStore(String error)
@@ -1141,6 +1142,7 @@ public class AchievementsManager : MonoBehaviour
         {
                 SetPurchasesRestored();
                 TransactionRestoreInProgress = false;
+                NeedToRestoreTransactions = false;
         }
         
         public virtual void CheckRestoreFailed_GoogleIAB()
