@@ -49,7 +49,7 @@ namespace UnityEngine
         /// <summary>Empties the scene and the engine's state: a fresh player with no saved data.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in scene.ToList()) g.destroyed = true;
+            foreach (GameObject g in scene.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             scene.Clear(); toAwake.Clear(); toStart.Clear(); routines.Clear(); toDestroy.Clear();
             Levels.Clear(); levelOrder.Clear(); log.Clear(); openedUrls.Clear(); moviesPlayed.Clear();
             pendingLevel = null; quitRequested = quitSent = false;
