@@ -241,6 +241,8 @@ public class PlayerPrefsSecure : MonoBehaviour {
 				for(int j=0;j<numTestChars;j++) {
 					testKey += chars[((int)(UnityEngine.Random.value*1024))%numChars];
 				}
+				// A key drawn twice would let the later value overwrite the earlier one: draw again.
+				if(System.Array.IndexOf(keyes, testKey, 0, i) >= 0) { i--; continue; }
 				keyes[i] = testKey;
 				values[i] = (int)(UnityEngine.Random.value*1234567);
 				
