@@ -60,6 +60,8 @@ namespace UnityEngine
             mouseHeld = mouseDown = mouseUp = pressPending = releasePending = false;
             keysDown.Clear(); keysPending.Clear();
             Time.Reset();
+            Random.Reset();
+            QualitySettings.currentLevel = QualityLevel.Good;
             Application.loadedLevel = 0; Application.loadedLevelName = string.Empty;
             PlayerPrefs.DeleteAll();
             GUI.draws.Clear();

@@ -90,7 +90,10 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random source = new System.Random();
+        private static System.Random source = new System.Random();
+
+        /// <summary>The host starts each fresh player from the same seed, so runs repeat.</summary>
+        internal static void Reset() { source = new System.Random(1); }
         public static float value { get { return (float)source.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
