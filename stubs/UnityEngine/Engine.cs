@@ -97,7 +97,7 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            TouchPhase phase = Host.mouseDown ? TouchPhase.Began : Host.mouseUp ? TouchPhase.Ended : TouchPhase.Moved;
+            TouchPhase phase = Host.mouseDown ? TouchPhase.Began : Host.mouseUp ? TouchPhase.Ended : Host.pointerMoved ? TouchPhase.Moved : TouchPhase.Stationary;
             return new Touch { phase = phase, position = new Vector2(Host.pointer.x, Host.pointer.y) };
         }
     }

@@ -42,6 +42,8 @@ namespace UnityEngine
         // input as the frames see it
         internal static bool mouseHeld, mouseDown, mouseUp;
         internal static Vector3 pointer;
+        internal static bool pointerMoved;
+        private static Vector3 lastPointer;
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static bool pressPending, releasePending;
         private static readonly HashSet<KeyCode> keysPending = new HashSet<KeyCode>();
@@ -57,7 +59,8 @@ namespace UnityEngine
             reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             generation = iPhoneGeneration.Unknown;
             screenWidth = 480; screenHeight = 320;
-            mouseHeld = mouseDown = mouseUp = pressPending = releasePending = false;
+            mouseHeld = mouseDown = mouseUp = pressPending = releasePending = pointerMoved = false;
+            pointer = lastPointer = Vector3.zero;
             keysDown.Clear(); keysPending.Clear();
             Time.Reset();
             Random.Reset();
@@ -111,6 +114,8 @@ namespace UnityEngine
             if (mouseUp) mouseHeld = false;
             pressPending = false;
             releasePending = mouseHeld && releasePending;
+            pointerMoved = pointer != lastPointer;
+            lastPointer = pointer;
             keysDown.Clear();
             keysDown.UnionWith(keysPending);
             keysPending.Clear();
