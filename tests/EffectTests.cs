@@ -43,7 +43,8 @@ public class EffectTests : World
         Assert.True(leaf.transform.position.x < start);
         Assert.InRange(leaf.transform.position.y, 10 - 7, 10 + 7);
         float previous = leaf.transform.position.x;
-        bool Respawned() { bool back = leaf.transform.position.x > previous; previous = leaf.transform.position.x; return back; }
+        bool respawned = false;
+        bool Respawned() { respawned |= leaf.transform.position.x > previous; previous = leaf.transform.position.x; return respawned; }
         Assert.True(RunUntil(Respawned, 20));
         Assert.True(previous >= 31 && previous <= 90);
     }
