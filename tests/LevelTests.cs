@@ -99,6 +99,20 @@ public class LevelTests : World
     }
 
     [Fact]
+    public void AScenesResultIsSavedOnce()
+    {
+        Play("world_1_1_01", false, false, false);
+        for (int i = 0; i < 3; i++) level.Hit(i);
+        Host.Frame();
+        Finish(5);
+        T.HideFrame();
+        T.ShowFrame();
+        Assert.Equal(3, PlayerPrefsSecure.GetInt("TotalTofu"));
+        Assert.Equal(1, PlayerPrefs.GetInt("World_1_1_Complete"));
+        Assert.Equal(1100, PlayerPrefsSecure.GetInt("TotalScore"));
+    }
+
+    [Fact]
     public void ABetterScoreAddsOnlyTheGainAndAWorseOneShowsNoBanner()
     {
         PlayerPrefsSecure.SetVector3("world_1_1_01", new Vector3(1, 1, 700));

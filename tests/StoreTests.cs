@@ -79,6 +79,8 @@ public class StoreTests : World
         Tap(trade.FacebookButton);
         Assert.Equal(0, PlayerPrefs.GetInt("TofuToSendToFacebook"));
         Assert.True(trade.FacebookButton.GetComponent<PackedSprite>().IsHidden());
+        Host.Tap(GameObject.Find("trade"));
+        Assert.False(trade.GetComponent<Store_Item_Base>().IsShowing());
     }
 
     [Fact]
