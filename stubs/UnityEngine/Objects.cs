@@ -103,7 +103,6 @@ namespace UnityEngine
             components.Add(transform);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
         public T AddComponent<T>() where T : Component, new()
@@ -242,9 +241,6 @@ namespace UnityEngine
                 return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
             }
         }
-
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
