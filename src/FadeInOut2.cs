@@ -44,6 +44,8 @@ public class FadeInOut2 : MonoBehaviour
 
     public virtual void Update () 
     {
+        // The memory scene goes on to the level that was kept in "FadeLevel".
+        Application.LoadLevel(PlayerPrefs.GetString("FadeLevel"));
     }
 
     public virtual void Start ()

@@ -184,17 +184,15 @@ public class DeviceTests : World
     }
 
     [Fact]
-    public void TheSecondFadePutsItsSpritesAwayAndShowsATip()
+    public void TheMemorySceneShowsATipAndGoesOnToTheKeptLevel()
     {
-        FadeInOut2 fade = null;
-        Scene("menu_memory", () =>
-        {
-            fade = Obj("Fade2").AddComponent<FadeInOut2>();
-            fade.Dot_Pixel = Sprite("Dot", 0, 0, 0, fade.transform);
-            fade.Loading_Tex = Sprite("Loading", 0, 0, 0, fade.transform);
-            fade.Tip = Sprite("Tip", 0, 0, 0, fade.transform);
-        });
+        MemoryScene();
+        PlayerPrefs.SetString("FadeLevel", "world_1_1_01");
+        Host.LoadLevel("menu_memory");
+        var fade = UnityEngine.Object.FindObjectOfType(typeof(FadeInOut2)) as FadeInOut2;
+        Host.Frame();
         Assert.Equal(1000, fade.Tip.transform.position.x);
-        Assert.Equal("1", Anim(fade.Tip));
+        Assert.Equal("1", fade.Tip.CurrentAnim);
+        Assert.Equal("world_1_1_01", Loaded);
     }
 }

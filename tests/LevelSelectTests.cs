@@ -3,7 +3,7 @@ using Xunit;
 
 public class LevelSelectTests : World
 {
-    private static LoadLevelButton LevelButton(string level)
+    private static LoadLevelButton LevelButton(string level, bool allwaysActive = false)
     {
         LoadLevelButton button = null;
         Scene("World_1_1_menu", () =>
@@ -11,6 +11,7 @@ public class LevelSelectTests : World
             Menu();
             button = Hit<LoadLevelButton>("Level", 0, 0);
             button.levelToLoad = level;
+            button.AllwaysActive = allwaysActive;
             button.StatusObject = Sprite("Status", 0, 1);
             button.BubbleObject = Obj("Bubble", 0, 0, 1);
             button.LoadingLvl = Obj("Loading", 0, 0, 20);
@@ -54,12 +55,20 @@ public class LevelSelectTests : World
     }
 
     [Fact]
+    public void TheFirstLevelOfALaterWorldOpensWhenTheSceneKeepsItActive()
+    {
+        Tap(LevelButton("world_2_1_01", true));
+        Assert.Equal("world_2_1_01", Loaded);
+    }
+
+    [Fact]
     public void TheFirstLevelGoesToTheTutorialWhenNothingWasPlayed()
     {
         PlayerPrefsSecure.SetVector3("world_1_1_01", new Vector3(1, 0, 0));
+        MemoryScene();
         Tap(LevelButton("world_1_1_01"));
         Assert.True(RunUntil(() => Loaded == "menu_memory", 5));
         Assert.Equal(new[] { "tutorial.mp4" }, Host.moviesPlayed);
-        Assert.Equal("world_1_1_01", PlayerPrefs.GetString("FadeLevel"));
+        Assert.True(RunUntil(() => Loaded == "world_1_1_01", 2));
     }
 }

@@ -64,6 +64,18 @@ public abstract class World : IDisposable
         Host.Frame();
     }
 
+    /// <summary>Registers the memory scene that first-generation paths pass through: its loading screen.</summary>
+    protected static void MemoryScene()
+    {
+        Host.Levels["menu_memory"] = () =>
+        {
+            FadeInOut2 fade = Obj("Fade2").AddComponent<FadeInOut2>();
+            fade.Dot_Pixel = Sprite("Dot", 0, 0, 0, fade.transform);
+            fade.Loading_Tex = Sprite("Loading", 0, 0, 0, fade.transform);
+            fade.Tip = Sprite("Tip", 0, 0, 0, fade.transform);
+        };
+    }
+
     protected static void Tap(Component c) { Host.Tap(c.gameObject); }
 
     protected static bool RunUntil(Func<bool> done, int frames = 300)
