@@ -21,8 +21,10 @@ public class MenuTests : World
     public void StartContinuesTheLastPlayedMenu()
     {
         PlayerPrefs.SetString("Total_Last_Played", "World_1_2_menu");
+        Host.Levels["world_1_2_menu"] = () => Obj("LevelSelect");
         Tap(StartButton());
-        Assert.Equal("World_1_2_menu", Loaded);
+        Assert.Equal("world_1_2_menu", Loaded);
+        Assert.NotNull(GameObject.Find("LevelSelect"));
     }
 
     [Fact]
@@ -38,9 +40,15 @@ public class MenuTests : World
     {
         DeviceInfo.IsFirstGen = true;
         PlayerPrefs.SetString("Total_Last_Played", "World_2_1_menu");
+        MemoryScene();
         Tap(StartButton());
         Assert.True(RunUntil(() => Loaded == "menu_memory", 60));
         Assert.Equal("World_2_1_menu", PlayerPrefs.GetString("FadeLevel"));
+        Assert.True(RunUntil(() => Loaded == "World_2_1_menu", 2));
+        Scene("menu_options", () => { Menu(); Hit<button_back>("Back", 4, 2).levelToLoad = "menu_menu"; });
+        Tap(GameObject.Find("Back").transform);
+        Assert.True(RunUntil(() => Loaded == "menu_memory", 60));
+        Assert.True(RunUntil(() => Loaded == "menu_menu", 2));
     }
 
     [Fact]

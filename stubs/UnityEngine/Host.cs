@@ -302,7 +302,8 @@ namespace UnityEngine
 
         private static void ApplyLevelLoad()
         {
-            string name = pendingLevel;
+            // As Unity does, a level is found whatever the case of the name asked for and reports its own name.
+            string name = Levels.Keys.FirstOrDefault(k => string.Equals(k, pendingLevel, StringComparison.OrdinalIgnoreCase)) ?? pendingLevel;
             pendingLevel = null;
             foreach (GameObject g in SceneObjects().Where(g => !g.transform.root.gameObject.keep && g.transform.parent == null))
                 DestroyNow(g);
