@@ -135,7 +135,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void EveryTenthLevelGoesToItsInstructionScene()
+    public void EveryTenthLevelGoesToItsInstructionSceneAndAWorldsLastToItsGate()
     {
         Play("world_1_1_10", false, false, false, false, false, false, false);
         for (int i = 0; i < 7; i++) level.Hit(i);
@@ -144,6 +144,17 @@ public class LevelTests : World
         Host.Tap(T.OkButton);
         Assert.Equal("inst_1", Loaded);
         Assert.Equal("world_1_2_01", PlayerPrefs.GetString("Total_Level"));
+        PlayerPrefs.SetInt("World_1_2_CompleteSum", 25);
+        Play("world_1_3_10", new bool[9]);
+        for (int i = 0; i < 9; i++) level.Hit(i);
+        Host.Frame();
+        Finish(5);
+        Host.Levels["inst_3"] = () => { Menu(); Hit<button_back_to_tofu>("Back", 0, 0); };
+        Host.Tap(T.OkButton);
+        Assert.Equal("world_2_menu", PlayerPrefs.GetString("Total_Level"));
+        Host.Frame();
+        Host.Tap(GameObject.Find("Back"));
+        Assert.True(RunUntil(() => Loaded == "world_2_menu_alt", 5));
     }
 
     [Fact]
