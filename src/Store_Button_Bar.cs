@@ -1,11 +1,12 @@
 using UnityEngine;
+using Boo.Lang;
 
 /// <summary>
-/// The store's bar of item buttons. A scene that leads to the store can name the button that opens
-/// first.
+/// The store's bar of item buttons: when one of them opens its store item, the others close theirs.
+/// A scene that leads to the store can name the button that opens first.
 /// </summary>
 [System.Serializable]
-public class Store_Button_Bar : MonoBehaviour {
+public class Store_Button_Bar : MonoBehaviour, ICallable {
 
 	public Store_Item_Button[] Buttons;
 
@@ -19,6 +20,8 @@ public class Store_Button_Bar : MonoBehaviour {
 	public virtual void Start() {
 		buttonToOpen = startupButton;
 		startupButton = null;
+		foreach (Store_Item_Button button in Buttons)
+			button.SetStoreItemShowingDelegate(this);
 	}
 
 	public virtual void Update() {
@@ -30,5 +33,16 @@ public class Store_Button_Bar : MonoBehaviour {
 			}
 			buttonToOpen = null;
 		}
+	}
+
+	// Called by a button with (showing, its game object) each time its item opens or closes.
+	public object Call(object[] args) {
+		if ((bool)args[0]) {
+			foreach (Store_Item_Button button in Buttons) {
+				if (button.gameObject != (GameObject)args[1] && button.IsToggled())
+					button.ForceToggle(false);
+			}
+		}
+		return null;
 	}
 }

@@ -18,9 +18,15 @@ public class Store_Item_Base : MonoBehaviour {
 
 	public virtual void Awake() {
 		shownPosition = transform.localPosition;
-		Vector3 position = shownPosition;
-		position.x = OffscreenX;
-		transform.localPosition = position;
+	}
+
+	// Parked once every script of the item has woken, unless it was opened first.
+	public virtual void Start() {
+		if (!isShowing) {
+			Vector3 position = shownPosition;
+			position.x = OffscreenX;
+			transform.localPosition = position;
+		}
 	}
 
 	public virtual void SetShowDelegate(ICallable @delegate) {

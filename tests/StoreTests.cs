@@ -123,12 +123,12 @@ public class StoreTests : World
     }
 
     [Fact]
-    public void TheLandingShowsTheTotalsAndKeepsTheFacebookSettingInStep()
+    public void TheLandingClosesTheTradeShowsTheTotalsAndKeepsTheFacebookSettingInStep()
     {
         PlayerPrefsSecure.SetInt("TotalScore", 4321);
         PlayerPrefs.SetInt("TotalHints", 3);
         PlayerPrefs.SetInt("TotalParts", 12);
-        PlayerPrefsSecure.SetInt("TotalTofu", 77);
+        PlayerPrefsSecure.SetInt("TotalTofu", 777);
         GameObject landing = Item<Store_Item_Landing>("Landing", (l, t) =>
         {
             l.YourScoreCounter = Counter("Score", -3, t);
@@ -140,12 +140,23 @@ public class StoreTests : World
             l.ViewLeaderboardsButton = TapButton("ViewLeaderboards", 2, -2, t);
             l.OpenFeintIcon = Sprite("OpenFeint", 4, -2, 0, t);
         });
-        Store_Item_Button button = null;
-        Scene("menu_store", () => { Menu(); Program.BuildPopup(); Program.BuildManagers(); button = StoreButton("landing", -4, landing); });
+        Store_Item_Button button = null, tradeButton = null;
+        Scene("menu_store", () =>
+        {
+            Menu(); Program.BuildPopup(); Program.BuildManagers();
+            button = StoreButton("landing", -4, landing);
+            tradeButton = StoreButton("trade", -2, TradeItem());
+            Obj("Bar").AddComponent<Store_Button_Bar>().Buttons = new[] { button, tradeButton };
+        });
         Host.Frame();
+        Tap(tradeButton);
         Tap(button);
+        Assert.False(tradeButton.IsToggled());
+        Assert.False((UnityEngine.Object.FindObjectOfType(typeof(Store_Item_Trade)) as Component).GetComponent<Store_Item_Base>().IsShowing());
         var l2 = UnityEngine.Object.FindObjectOfType(typeof(Store_Item_Landing)) as Store_Item_Landing;
-        Assert.Equal(new[] { "4321", "3", "12", "77" }, new[] { Shown(l2.YourScoreCounter), Shown(l2.HintsAvailableCounter), Shown(l2.PartsCollected), Shown(l2.CapturedJujubeesCounter) });
+        Assert.True(l2.GetComponent<Store_Item_Base>().IsShowing());
+        Assert.Equal(1000, l2.OpenFeintIcon.transform.position.x);
+        Assert.Equal(new[] { "4321", "3", "12", "777" }, new[] { Shown(l2.YourScoreCounter), Shown(l2.HintsAvailableCounter), Shown(l2.PartsCollected), Shown(l2.CapturedJujubeesCounter) });
         Assert.True(l2.PostToFacebookToggle.IsToggled());
         Tap(l2.PostToFacebookToggle);
         Assert.False(AchievementsManager.instance.IsSecretSendToFacebook());
