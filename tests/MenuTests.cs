@@ -46,7 +46,7 @@ public class MenuTests : World
         Assert.Equal("World_2_1_menu", PlayerPrefs.GetString("FadeLevel"));
         Assert.True(RunUntil(() => Loaded == "World_2_1_menu", 2));
         Scene("menu_options", () => { Menu(); Hit<button_back>("Back", 4, 2).levelToLoad = "menu_menu"; });
-        Tap(GameObject.Find("Back").transform);
+        Host.Tap(GameObject.Find("Back"));
         Assert.True(RunUntil(() => Loaded == "menu_memory", 60));
         Assert.True(RunUntil(() => Loaded == "menu_menu", 2));
     }
