@@ -43,9 +43,9 @@ public class ColliderObj : MonoBehaviour {
 		counted = false;
 		
 		int temp = 0;
-		Quaternion quat = gameObject.transform.rotation;
-		quat.y = temp;
-		gameObject.transform.rotation = quat;
+		Vector3 angles = gameObject.transform.eulerAngles;
+		angles.y = temp;
+		gameObject.transform.eulerAngles = angles;
 		
 		// A double-score target hides Xx until it is hit; other targets assume Xx exists when hit
 		// with a multiplier above 1.
@@ -95,9 +95,9 @@ public class ColliderObj : MonoBehaviour {
             rot.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 180)); 
             if (ScoreMultiplier != 2) {
 	            float temp = rot.eulerAngles.z;
-	            Quaternion quat = Packed.gameObject.transform.rotation;
-	            quat.z = temp;
-	            Packed.gameObject.transform.rotation = quat;	
+	            Vector3 angles = Packed.gameObject.transform.eulerAngles;
+	            angles.z = temp;
+	            Packed.gameObject.transform.eulerAngles = angles;	
 			} 
 				
 		SoundManager.PlayOnce(theClip, theVolume, SceneManager.instance.m_Pitch);

@@ -30,6 +30,9 @@ public class LevelTests : World
         level.Hit(0); level.Hit(1); level.Hit(1); level.Hit(2);
         Host.Frame();
         Assert.Equal(3, T.LocalTofuCounter);
+        Quaternion spin = level.tofus[0].transform.rotation;
+        Assert.Equal(1, spin.x * spin.x + spin.y * spin.y + spin.z * spin.z + spin.w * spin.w, 3);
+        Assert.NotEqual(0, spin.eulerAngles.z);
         Assert.True(T.LevelDone.active);
         Finish(6.5f);
         Assert.True(T.Frame.active);
