@@ -78,7 +78,7 @@ public class DynamicLayout_ScreenElement : MonoBehaviour
 				
 				float sign_y = (mOriginalLocalPos.y >= 0) ? 1 : -1;
 				float newY = RenderCamera.transform.position.y
-							+ sign_y * (vscale - mOriginalDistFromEdge) - dynCam.GetVertReposition();
+							+ sign_y * (vscale - mOriginalDistFromEdge) - (dynCam ? dynCam.GetVertReposition() : 0);
 				gameObject.transform.position = new Vector3(gameObject.transform.position.x, newY, gameObject.transform.position.z);
 				
 				mLastAspect = RenderCamera.aspect;

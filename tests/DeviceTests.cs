@@ -77,18 +77,25 @@ public class DeviceTests : World
     [Fact]
     public void AScreenElementKeepsItsDistanceFromItsEdge()
     {
-        GameObject element = null;
+        GameObject element = null, hud = null;
+        Camera plain = null;
         Scene("menu_menu", () =>
         {
             Program.BuildCamera().gameObject.AddComponent<DynamicLayout_Camera>();
             element = Obj("TopBar", 0, 4, 0);
             element.AddComponent<DynamicLayout_ScreenElement>();
+            plain = Obj("HudCamera").AddComponent<Camera>();
+            hud = Obj("Hud", 0, 4, 0);
+            hud.AddComponent<DynamicLayout_ScreenElement>().RenderCamera = plain;
         });
         Host.Frame();
         Assert.Equal(4, element.transform.position.y, 3);
         Camera.main.orthographicSize = 6;
+        plain.orthographicSize = 6;
         Host.Frame();
         Assert.Equal(5, element.transform.position.y, 3);
+        // a camera without the layout component repositions nothing of its own
+        Assert.Equal(5, hud.transform.position.y, 3);
     }
 
     [Fact]
