@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -34,11 +35,9 @@ public class PlayerPrefsX : MonoBehaviour {
         StringBuilder builder = new StringBuilder();
         int i;
         for (i = 0; i < floatArray.Length - 1; i++) {
-            // Floats are formatted with the current culture, so a comma decimal separator changes
-            // both the stored text and the signature text.
-            builder.Append(floatArray[i]).Append("|");
+            builder.Append(floatArray[i].ToString(CultureInfo.InvariantCulture)).Append("|");
         }
-        builder.Append(floatArray[i]);
+        builder.Append(floatArray[i].ToString(CultureInfo.InvariantCulture));
         return builder.ToString();
 
     }
@@ -46,12 +45,10 @@ public class PlayerPrefsX : MonoBehaviour {
 	public static bool SetIntArray(string key, int[] intArray) {
 		StringBuilder builder = new StringBuilder();
 		int i;
-		// An empty array throws at the final Append, because i is 0 there and index 0 does not
-		// exist.
 		for (i = 0; i < intArray.Length - 1; i++) {
 			builder.Append(intArray[i]).Append("|");
 		}
-		builder.Append(intArray[i]);
+		if (intArray.Length > 0) builder.Append(intArray[i]);
 
 		try {
 			PlayerPrefs.SetString(key, builder.ToString());
@@ -62,8 +59,8 @@ public class PlayerPrefsX : MonoBehaviour {
 	}
 
 	public static int[] GetIntArray(string key) {
-		if (PlayerPrefs.HasKey(key)) {
-			// A stored empty string splits into one empty element, and int.Parse then throws.
+		// An empty array is stored as an empty string.
+		if (PlayerPrefs.GetString(key) != string.Empty) {
 			string[] tempArray = PlayerPrefs.GetString(key).Split(char.Parse("|"));
 			int[] intArray = new int[tempArray.Length];
 			for (int i = 0; i < tempArray.Length; i++) {
@@ -95,9 +92,9 @@ public class PlayerPrefsX : MonoBehaviour {
 		StringBuilder builder = new StringBuilder();
 		int i;
 		for (i = 0; i < floatArray.Length - 1; i++) {
-			builder.Append(floatArray[i]).Append("|");
+			builder.Append(floatArray[i].ToString(CultureInfo.InvariantCulture)).Append("|");
 		}
-		builder.Append(floatArray[i]);
+		if (floatArray.Length > 0) builder.Append(floatArray[i].ToString(CultureInfo.InvariantCulture));
 		
 		try {
 			PlayerPrefs.SetString(key, builder.ToString());
@@ -108,13 +105,12 @@ public class PlayerPrefsX : MonoBehaviour {
 	}
 
 	public static float[] GetFloatArray(string key) {
-		if (PlayerPrefs.HasKey(key)) {
+		if (PlayerPrefs.GetString(key) != string.Empty) {
 			string[] tempArray = PlayerPrefs.GetString(key).Split(char.Parse("|"));
 			float[] floatArray = new float[tempArray.Length];
 			for (int i = 0; i < tempArray.Length; i++) {
-				// Parsing uses the current culture, so text written under a different culture may
-				// fail to parse or give other numbers.
-				floatArray[i] = float.Parse(tempArray[i]);
+				// Kept in the invariant culture, whatever the device's locale.
+				floatArray[i] = float.Parse(tempArray[i], CultureInfo.InvariantCulture);
 			}
 			return floatArray;
 		}

@@ -49,6 +49,9 @@ public class SavedDataTests : World
         Assert.Equal(new[] { 3, -1, 7 }, PlayerPrefsX.GetIntArray("ints"));
         Assert.True(PlayerPrefsX.SetFloatArray("floats", new[] { 0.5f, 2.25f }));
         Assert.Equal(new[] { 0.5f, 2.25f }, PlayerPrefsX.GetFloatArray("floats"));
+        Assert.True(PlayerPrefsX.SetIntArray("ints", new int[0]) && PlayerPrefsX.SetFloatArray("floats", new float[0]));
+        Assert.Empty(PlayerPrefsX.GetIntArray("ints", 9, 2));
+        Assert.Empty(PlayerPrefsX.GetFloatArray("floats"));
         Assert.True(PlayerPrefsX.SetStringArray("strings", new[] { "a", "b c" }));
         Assert.Equal(new[] { "a", "b c" }, PlayerPrefsX.GetStringArray("strings"));
         Assert.Equal(new[] { 9, 9 }, PlayerPrefsX.GetIntArray("missing", 9, 2));
