@@ -195,11 +195,12 @@ public class PopupMgr : MonoBehaviour {
 	
 	public void HideAndCallCallback(bool callbackResult) {
 		// Hide comes first so the callback can open a new popup. The stored callback is cleared
-		// only after the call returns.
+		// before the call, so one that a new popup stores is kept.
 		Hide();
 		if(callbackFunc != null) {
-	        callbackFunc.Call(new object[]{ callbackResult });
+			Boo.Lang.ICallable callback = callbackFunc;
 			callbackFunc = null;
+	        callback.Call(new object[]{ callbackResult });
         }
 	}
 	

@@ -47,6 +47,19 @@ public class PopupTests : World
     }
 
     [Fact]
+    public void APopupOpenedByACallbackKeepsItsOwnCallback()
+    {
+        Open();
+        bool? second = null;
+        PopupMgr.ShowPopup("First", "a", PopupMgrStyle.confirm, new CompilerGenerated.ai(r =>
+            PopupMgr.ShowPopup("Second", "b", PopupMgrStyle.done, new CompilerGenerated.ai(s => second = s))));
+        Host.Tap(GameObject.Find("Yes"));
+        Assert.Equal("Second", Title);
+        Host.Tap(GameObject.Find("Ok"));
+        Assert.True(second);
+    }
+
+    [Fact]
     public void WithNoPopupInTheSceneTheCallbackHearsFalseAtOnce()
     {
         Scene("menu_menu", () => Menu());
