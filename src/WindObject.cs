@@ -65,9 +65,9 @@ public class WindObject : MonoBehaviour
             this.change = 0f;
             if (this.wind_side == 1)
             {
-                // Range(int,int) excludes the upper bound and the division is integer, so -10..-1
-                // give 0 and only -10 gives -1; SpeedModif is therefore -1 or 0, never a fraction.
-                this.SpeedModif = (float)(UnityEngine.Random.Range(-10, 10) / 10);
+                // Range(int,int) excludes the upper bound and the division is integer, so
+                // SpeedModif is 0, as at a respawn, and never turns the leaf back.
+                this.SpeedModif = (float)(UnityEngine.Random.Range(0, 10) / 10);
                 // Integer overload: the starting phase is a whole number from -5 to 4, so leaves
                 // do not all sway in step.
                 this.Timer = (float)UnityEngine.Random.Range(-5, 5);
@@ -99,7 +99,7 @@ public class WindObject : MonoBehaviour
             }
             if (this.wind_side == 2)
             {
-                this.SpeedModif = (float)(UnityEngine.Random.Range(-10, 10) / 10);
+                this.SpeedModif = (float)(UnityEngine.Random.Range(0, 10) / 10);
                 this.Timer = (float)UnityEngine.Random.Range(-5, 5);
                 this.OriginalPosition = base.transform.position;
                 this.isFirst = false;
@@ -123,7 +123,7 @@ public class WindObject : MonoBehaviour
             }
             if (this.wind_side == 3)
             {
-                this.SpeedModif = (float)(UnityEngine.Random.Range(-10, 10) / 10);
+                this.SpeedModif = (float)(UnityEngine.Random.Range(0, 10) / 10);
                 this.Timer = (float)UnityEngine.Random.Range(-5, 5);
                 this.OriginalPosition = base.transform.position;
                 this.isFirst = false;
@@ -147,7 +147,7 @@ public class WindObject : MonoBehaviour
             }
             if (this.wind_side == 4)
             {
-                this.SpeedModif = (float)(UnityEngine.Random.Range(-10, 10) / 10);
+                this.SpeedModif = (float)(UnityEngine.Random.Range(0, 10) / 10);
                 this.Timer = (float)UnityEngine.Random.Range(-5, 5);
                 this.OriginalPosition = base.transform.position;
                 this.isFirst = false;

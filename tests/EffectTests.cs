@@ -47,6 +47,16 @@ public class EffectTests : World
         bool Respawned() { respawned |= leaf.transform.position.x > previous; previous = leaf.transform.position.x; return respawned; }
         Assert.True(RunUntil(Respawned, 20));
         Assert.True(previous >= 31 && previous <= 90);
+        // however it starts, a slow leaf never drifts back
+        leaf.Speed = 1;
+        for (int i = 0; i < 40; i++)
+        {
+            leaf.gameObject.SendMessage("Go");
+            Host.Frame();
+            previous = leaf.transform.position.x;
+            Host.Frame();
+            Assert.True(leaf.transform.position.x < previous);
+        }
     }
 
     [Fact]
