@@ -24,10 +24,9 @@ public class button_back_fade : UnityEngine.MonoBehaviour{
     }
     public  virtual new void OnGUI() {
         if(this.isDoingFadeIn) {
-            // With the default fadeSpeed of 0.3 the rate here is zero, so the fade-in only
-            // progresses when fadeSpeed is set above 0.3; at 0.8 alpha drops by 0.5 per second and
-            // reaches 0 after 2 s.
-            this.alpha = this.alpha + (this.fadeDir * (this.fadeSpeed - 0.3f) * UnityEngine.Time.deltaTime);
+            // Alpha drops by fadeSpeed per second; at the default 0.3 it reaches 0 after about
+            // 3.3 s.
+            this.alpha = this.alpha + (this.fadeDir * this.fadeSpeed * UnityEngine.Time.deltaTime);
             if(!(this.alpha > 0)) {
                 this.alpha = 0;
                 this.isDoingFadeIn = false;

@@ -174,16 +174,19 @@ public class DeviceTests : World
     [Fact]
     public void TheBackFadeDrawsAndLoadsItsButtonsLevel()
     {
-        button_back_fade fade = null;
+        button_back_fade fade = null, slow = null;
         Scene("menu_options", () =>
         {
             fade = Obj("BackFade").AddComponent<button_back_fade>();
             fade.fadeSpeed = 1;
             fade.target = Hit<button_back>("Back", 5, 4);
             fade.target.levelToLoad = "menu_menu";
+            slow = Obj("DefaultFade").AddComponent<button_back_fade>();
         });
         Host.RunFor(1.5f);
         Assert.Equal(0, fade.alpha);
+        Host.RunFor(2);
+        Assert.Equal(0, slow.alpha);
         fade.fadeOut();
         Host.RunFor(0.5f);
         Assert.Equal(0.5f, GUI.draws[GUI.draws.Count - 1].color.a, 1);
