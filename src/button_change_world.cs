@@ -99,13 +99,15 @@ public class button_change_world : UnityEngine.MonoBehaviour{
             // Always fades here, with no first-generation device branch, unlike the back buttons.
             component.fadeOut();
         }
-        // The second button has no "Unpush" handling on abort, so its sprite keeps the "Push2"
-        // frame after an aborted touch.
         if(this.isDualButton) {
             int state2 = ButtonUtil.State(this.hitObject2);
             if(state2 == ButtonUtil.BUTTON_PRESSED) {
                 this.sprite2.StopAnim();
                 this.sprite2.PlayAnim("Push2");
+            }
+            else if(state2 == ButtonUtil.BUTTON_ABORTED) {
+                this.sprite2.StopAnim();
+                this.sprite2.PlayAnim("Unpush2");
             }
             else if(state2 == ButtonUtil.BUTTON_RELEASED) {
                 fade_Graphics = UnityEngine.GameObject.Find("Fade_Graphics");
