@@ -272,7 +272,7 @@ public class FadeInOut : MonoBehaviour
 
     public virtual void Start ()
     {
-        Dot_Pixel.transform.localPosition = new Vector3(21, Dot_Pixel.transform.localPosition.y, Dot_Pixel.transform.localPosition.z);
+        if (Dot_Pixel != null) Dot_Pixel.transform.localPosition = new Vector3(21, Dot_Pixel.transform.localPosition.y, Dot_Pixel.transform.localPosition.z);
 
         if(AutoStart)
         {

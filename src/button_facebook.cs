@@ -52,9 +52,8 @@ public class button_facebook : UnityEngine.MonoBehaviour{
             this.sprite.StopAnim();
             if(! isLoggedIn) {
                 this.sprite.PlayAnim("In_Unpush");
-                // This assumes AchievementsManager.instance exists; isLoggedIn is also false when
-                // the instance is missing, and then this call throws.
-                AchievementsManager.instance.LoginFacebook();
+                // isLoggedIn is also false when the instance is missing, and then no one logs in.
+                if(AchievementsManager.instance) AchievementsManager.instance.LoginFacebook();
             }
             else {
                 this.sprite.PlayAnim("Out_Unpush");

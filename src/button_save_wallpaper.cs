@@ -86,7 +86,7 @@ public class button_save_wallpaper : MonoBehaviour
 				
 				
 				if (checked(T1 + T2 + T3) == 3) {
-					AchievementsManager.instance.SetAchievementCompleted(14);
+					if (AchievementsManager.instance) AchievementsManager.instance.SetAchievementCompleted(14);
 				} 
 				
 			}
