@@ -29,8 +29,8 @@ using UnityEngine;
 
 	
 	/// <summary>
-	/// Same checks as Start, but it also reactivates this object when GameComplete is non-zero.
-	/// Start never does that.
+	/// Same checks as Start, but when GameComplete is non-zero it also reactivates this object and
+	/// the marker of a movie that is still locked. Start never does that.
 	/// </summary>
 	public virtual void Reload() {
 		// GameComplete 0, which is also what GetInt returns for an unset key, hides this button
@@ -67,6 +67,7 @@ using UnityEngine;
 					sprite.StopAnim();
 					sprite.PlayAnim("Off");
 					isOff = true;
+					limit1.gameObject.SetActiveRecursively(true);
 			}}
 			// If several flags are set, each block overwrites isOff and the sprite, so the last
 			// set flag decides the initial look.
@@ -85,6 +86,7 @@ using UnityEngine;
 					sprite.StopAnim();
 					sprite.PlayAnim("Off");
 					isOff = true;
+					limit2.gameObject.SetActiveRecursively(true);
 			}}
 			if (isMovie3) {
 				if (num >= limit3.score) {
@@ -101,6 +103,7 @@ using UnityEngine;
 					sprite.StopAnim();
 					sprite.PlayAnim("Off");
 					isOff = true;
+					limit3.gameObject.SetActiveRecursively(true);
 			}}
 
 			
