@@ -24,9 +24,12 @@ public class FramesPerSecond : MonoBehaviour
         // Count the time consumed
         timeleft -= Time.deltaTime;
         // This sums the instantaneous FPS scaled by timeScale, and the average is taken over the
-        // frames. If deltaTime is 0, the sum becomes infinite.
-        accum += Time.timeScale / Time.deltaTime;
-        ++frames;
+        // frames. A paused frame (deltaTime 0) is not counted.
+        if (Time.deltaTime > 0)
+        {
+            accum += Time.timeScale / Time.deltaTime;
+            ++frames;
+        }
 
         // Interval ended - update GUI text and start new interval
         if (timeleft <= 0)
