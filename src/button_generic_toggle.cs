@@ -46,14 +46,14 @@ public class button_generic_toggle : MonoBehaviour
 			if (RuntimeServices.ToBool(show))
 			{
 				sprite.StopAnim();
-				// Showing resets the look to Disabled or UnToggled but leaves isToggled unchanged.
+				// Showing resets the look to Disabled or to the toggled state.
 				if (isDisabled)
 				{
 					sprite.PlayAnim(ButtonDisabledName);
 				}
 				else
 				{
-					sprite.PlayAnim(ButtonUnToggledName);
+					sprite.PlayAnim(GetAnimName((object)isToggled));
 					if (boing != null)
 					{
 						boing.Boing();
