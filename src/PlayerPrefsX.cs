@@ -60,8 +60,9 @@ public class PlayerPrefsX : MonoBehaviour {
 
 	public static int[] GetIntArray(string key) {
 		// An empty array is stored as an empty string.
-		if (PlayerPrefs.GetString(key) != string.Empty) {
-			string[] tempArray = PlayerPrefs.GetString(key).Split(char.Parse("|"));
+		string stored = PlayerPrefs.GetString(key);
+		if (stored != string.Empty) {
+			string[] tempArray = stored.Split(char.Parse("|"));
 			int[] intArray = new int[tempArray.Length];
 			for (int i = 0; i < tempArray.Length; i++) {
 				intArray[i] = int.Parse(tempArray[i]);
@@ -105,8 +106,9 @@ public class PlayerPrefsX : MonoBehaviour {
 	}
 
 	public static float[] GetFloatArray(string key) {
-		if (PlayerPrefs.GetString(key) != string.Empty) {
-			string[] tempArray = PlayerPrefs.GetString(key).Split(char.Parse("|"));
+		string stored = PlayerPrefs.GetString(key);
+		if (stored != string.Empty) {
+			string[] tempArray = stored.Split(char.Parse("|"));
 			float[] floatArray = new float[tempArray.Length];
 			for (int i = 0; i < tempArray.Length; i++) {
 				// Kept in the invariant culture, whatever the device's locale.
