@@ -136,7 +136,7 @@ public class Bootup_WELMERIA : MonoBehaviour {
 						PopupMgr.ShowPopup("License Failure!",
 							"Sorry, this copy of The Mooniacs\ndoes not seem to be licensed!",
 							PopupMgrStyle.oops,
-							new CompilerGenerated.ai(OnBadLicenseDialog));
+							new CallableAction<bool>(OnBadLicenseDialog));
 					}
 				}
 			}
@@ -170,7 +170,7 @@ public class Bootup_WELMERIA : MonoBehaviour {
 						PopupMgr.ShowPopup("License Verification!",
 							message,
 							PopupMgrStyle.oops,
-							new CompilerGenerated.ai(OnGraceRunsDialog));
+							new CallableAction<bool>(OnGraceRunsDialog));
 					}
 				}
 				else
@@ -187,7 +187,7 @@ public class Bootup_WELMERIA : MonoBehaviour {
 					PopupMgr.ShowPopup("Verification Failed!",
 						message,
 						PopupMgrStyle.oops,
-						new CompilerGenerated.ai(OnBadLicenseDialog));
+						new CallableAction<bool>(OnBadLicenseDialog));
 				}
 			}		
 		}

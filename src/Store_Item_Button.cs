@@ -43,7 +43,7 @@ public class Store_Item_Button : MonoBehaviour
 	public virtual void Start()
 	{
 		button = ((UnityEngine.Component)this).gameObject.GetComponent<button_generic_toggle>();
-		button.SetDelegate(new CompilerGenerated.ai(((Store_Item_Button)this).ButtonDelegate));
+		button.SetDelegate(new CallableAction<bool>(((Store_Item_Button)this).ButtonDelegate));
 		if (StoreItemPrefab != (UnityEngine.Object)null)
 		{
 			// The item is created here in Start, so until then storeItem stays null and button
@@ -52,7 +52,7 @@ public class Store_Item_Button : MonoBehaviour
 			storeItem = instance.GetComponent<Store_Item_Base>();
 			// The item reports its availability back here; it starts out true, so an item that
 			// never reports can always be opened.
-			storeItem.SetAvailabilityDelegate(new CompilerGenerated.ai(((Store_Item_Button)this).StoreItemIsAvailable));
+			storeItem.SetAvailabilityDelegate(new CallableAction<bool>(((Store_Item_Button)this).StoreItemIsAvailable));
 		}
 	}
 

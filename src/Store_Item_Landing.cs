@@ -65,8 +65,8 @@ public class Store_Item_Landing : MonoBehaviour
 			OpenFeintIcon.gameObject.transform.position = iconPosition;
 		}
 		Store_Item_Base storeItemBase = ((UnityEngine.Component)this).gameObject.GetComponent<Store_Item_Base>();
-		storeItemBase.SetShowDelegate(new CompilerGenerated.ai(((Store_Item_Landing)this).Show));
-		PostToFacebookToggle.SetDelegate(new CompilerGenerated.ai(((Store_Item_Landing)this).PostToFacebookToggled));
+		storeItemBase.SetShowDelegate(new CallableAction<bool>(((Store_Item_Landing)this).Show));
+		PostToFacebookToggle.SetDelegate(new CallableAction<bool>(((Store_Item_Landing)this).PostToFacebookToggled));
 		ViewAchievementsButton.SetDelegate(new CallableAction(((Store_Item_Landing)this).ViewAchievements));
 		ViewLeaderboardsButton.SetDelegate(new CallableAction(((Store_Item_Landing)this).ViewLeaderboards));
 	}

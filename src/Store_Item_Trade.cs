@@ -51,9 +51,9 @@ public class Store_Item_Trade : MonoBehaviour
 	{
 		TradeButton.SetDelegate(new CallableAction(((Store_Item_Trade)this).Trade));
 		FacebookButton.SetDelegate(new CallableAction(((Store_Item_Trade)this).SendToFacebook));
-		PurchaseJujusCounter.SetDelegate(new CompilerGenerated.am(((Store_Item_Trade)this).SetTradeAmount));
+		PurchaseJujusCounter.SetDelegate(new CallableAction<int>(((Store_Item_Trade)this).SetTradeAmount));
 		storeItem = ((UnityEngine.Component)this).gameObject.GetComponent<Store_Item_Base>();
-		storeItem.SetShowDelegate(new CompilerGenerated.ai(((Store_Item_Trade)this).Show));
+		storeItem.SetShowDelegate(new CallableAction<bool>(((Store_Item_Trade)this).Show));
 	}
 
 	public virtual void Start()

@@ -1,5 +1,4 @@
 using System;
-using CompilerGenerated;
 using UnityEngine;
 
 [Serializable]

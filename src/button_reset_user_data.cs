@@ -1,5 +1,4 @@
 using System;
-using CompilerGenerated;
 using UnityEngine;
 
 [Serializable]
@@ -21,7 +20,7 @@ public class button_reset_user_data : MonoBehaviour
         public virtual void VerifyResetUserData() //Returns void.
         {
             PopupMgr.ShowPopup("Are You Sure?", "Delete all Mooniacs User Data?", PopupMgrStyle.confirm,
-                new ai(ResetUserData));
+                new CallableAction<bool>(ResetUserData));
         }
         
         public virtual void ResetUserData(bool result) //Returns void.
@@ -29,7 +28,7 @@ public class button_reset_user_data : MonoBehaviour
             if (result) {
                 PopupMgr.ShowPopup("Processing...", "Resetting Data...", PopupMgrStyle.process);
                 // Local clearing waits for SelrivoBase.ResetAll to call back.
-                SelrivoBase.ResetAll(new ak(ResetUserDataPartTwo));
+                SelrivoBase.ResetAll(new CallableAction<string>(ResetUserDataPartTwo));
             }
         }
         

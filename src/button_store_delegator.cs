@@ -1,5 +1,4 @@
 using System;
-using CompilerGenerated;
 using UnityEngine;
 
 [Serializable]
@@ -21,7 +20,7 @@ public class button_store_delegator : MonoBehaviour
             // Needs a button_generic_toggle on this object. Both touch toggles and ForceToggle
             // changes arrive in ToggleDelegate.
             button_generic_toggle button = (button_generic_toggle)gameObject.GetComponent(typeof(button_generic_toggle));
-            button.SetDelegate(new ai(ToggleDelegate));
+            button.SetDelegate(new CallableAction<bool>(ToggleDelegate));
         }
         
         public virtual void ToggleDelegate(bool toggled) //Returns void.

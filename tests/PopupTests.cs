@@ -28,7 +28,7 @@ public class PopupTests : World
     {
         Open();
         bool? answer = null;
-        PopupMgr.ShowPopup("Title", "Text", style, new CompilerGenerated.ai(r => answer = r));
+        PopupMgr.ShowPopup("Title", "Text", style, new CallableAction<bool>(r => answer = r));
         Assert.Equal(style.ToString(), Anim(popup.Title));
         Host.Tap(GameObject.Find(button));
         Assert.Equal(result, answer);
@@ -51,8 +51,8 @@ public class PopupTests : World
     {
         Open();
         bool? second = null;
-        PopupMgr.ShowPopup("First", "a", PopupMgrStyle.confirm, new CompilerGenerated.ai(r =>
-            PopupMgr.ShowPopup("Second", "b", PopupMgrStyle.done, new CompilerGenerated.ai(s => second = s))));
+        PopupMgr.ShowPopup("First", "a", PopupMgrStyle.confirm, new CallableAction<bool>(r =>
+            PopupMgr.ShowPopup("Second", "b", PopupMgrStyle.done, new CallableAction<bool>(s => second = s))));
         Host.Tap(GameObject.Find("Yes"));
         Assert.Equal("Second", Title);
         Host.Tap(GameObject.Find("Ok"));
@@ -64,7 +64,7 @@ public class PopupTests : World
     {
         Scene("menu_menu", () => Menu());
         bool? answer = null;
-        PopupMgr.ShowPopup("Title", "Text", PopupMgrStyle.confirm, new CompilerGenerated.ai(r => answer = r));
+        PopupMgr.ShowPopup("Title", "Text", PopupMgrStyle.confirm, new CallableAction<bool>(r => answer = r));
         Assert.False(answer);
         Assert.False(PopupMgr.IsPopupShowing());
     }

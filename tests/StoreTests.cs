@@ -200,7 +200,7 @@ public class StoreTests : World
         Assert.False(AchievementsManager.instance.IsBonusPackUnlocked(1));
         Assert.Equal(popup, PopupMgr.IsPopupShowing() ? GameObject.Find("TitleText").GetComponent<TextMesh>().text : null);
         bool? paid = null;
-        AchievementsManager.instance.BuyProduct(2, 1, new CompilerGenerated.ai(ok => paid = ok));
+        AchievementsManager.instance.BuyProduct(2, 1, new CallableAction<bool>(ok => paid = ok));
         Assert.False(paid);
     }
 
