@@ -29,7 +29,7 @@ public class button_generic_toggle : MonoBehaviour
 		
 		private Vector3 origPos;
 		
-		public button_generic_toggle() //Class constructor.
+		public button_generic_toggle()
 		{
 			ButtonUnToggledName = "UnToggled";
 			ButtonToggledName = "Toggled";
@@ -40,7 +40,7 @@ public class button_generic_toggle : MonoBehaviour
 		/// Hiding also moves the button to world x 1024. Showing restores only the local x and z
 		/// saved in Awake, so local y keeps its current value.
 		/// </summary>
-		public virtual void Show(object show) //Returns void.
+		public virtual void Show(object show)
 		{
 			sprite.Hide(!RuntimeServices.ToBool(show));
 			if (RuntimeServices.ToBool(show))
@@ -80,7 +80,7 @@ public class button_generic_toggle : MonoBehaviour
 		/// <summary>
 		/// Fires the delegate only on a real change, so passing the current value does nothing.
 		/// </summary>
-		public virtual void ForceToggle(bool toggled) //Returns void.
+		public virtual void ForceToggle(bool toggled)
 		{
 			if (toggled != isToggled)
 			{
@@ -94,7 +94,7 @@ public class button_generic_toggle : MonoBehaviour
 			}
 		}
 		
-		public virtual bool IsToggled() //Returns bool.
+		public virtual bool IsToggled()
 		{
 			return isToggled;
 		}
@@ -102,7 +102,7 @@ public class button_generic_toggle : MonoBehaviour
 		/// <summary>
 		/// Any change of disabled state clears isToggled without calling the delegate.
 		/// </summary>
-		public virtual void SetDisabled(bool disabled) //Returns void.
+		public virtual void SetDisabled(bool disabled)
 		{
 			if (disabled != isDisabled)
 			{
@@ -124,24 +124,24 @@ public class button_generic_toggle : MonoBehaviour
 			}
 		}
 		
-		public virtual bool IsDisabled() //Returns bool.
+		public virtual bool IsDisabled()
 		{
 			return isDisabled;
 		}
 		
-		public virtual void SetDelegate(Boo.Lang.ICallable @delegate) //Returns void.
+		public virtual void SetDelegate(Boo.Lang.ICallable @delegate)
 		{
 			ButtonPressDelegate = @delegate;
 		}
 		
-		public virtual void Awake() //Returns void.
+		public virtual void Awake()
 		{
 			sprite = (PackedSprite)gameObject.GetComponent(typeof(PackedSprite));
 			origPos = gameObject.transform.localPosition;
 			boing = (BoingEffect)gameObject.GetComponent(typeof(BoingEffect));
 		}
 		
-		public virtual void Update() //Returns void.
+		public virtual void Update()
 		{
 			if (!sprite.IsHidden() && !isDisabled)
 			{
@@ -172,12 +172,12 @@ public class button_generic_toggle : MonoBehaviour
 			}
 		}
 		
-		public virtual string GetAnimName(object toggled) //Returns String.
+		public virtual string GetAnimName(object toggled)
 		{
 			return RuntimeServices.ToBool(toggled)?ButtonToggledName:ButtonUnToggledName;
 		}
 		
-		public virtual void Main() //Returns void.
+		public virtual void Main()
 		{
 		}
 	}

@@ -8,15 +8,15 @@ public class button_gotohs : MonoBehaviour
 
     public PackedSprite sprite;
 
-    public button_gotohs()  //Class constructor.
+    public button_gotohs()
     {
     }
 
-    public virtual void Awake()  //Returns void.
+    public virtual void Awake()
     {
     }
 
-    public virtual void Update()  //Returns void.
+    public virtual void Update()
     {
         int buttonState = ButtonUtil.State(hitObject);
         // Acts only on the released state. Press and abort give no sprite feedback here.
@@ -26,7 +26,7 @@ public class button_gotohs : MonoBehaviour
         }
     }
 
-    public virtual void Main()  //Returns void.
+    public virtual void Main()
     {
     }
 }

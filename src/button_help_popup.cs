@@ -8,14 +8,14 @@ public class button_help_popup : MonoBehaviour
     public string MsgText;
     public PopupMgrStyle Style;
 
-    public button_help_popup()  //Class constructor.
+    public button_help_popup()
     {
         MsgTitle = "help";
         MsgText = "My Message Here";
         Style = PopupMgrStyle.help;
     }
 
-    public virtual void Awake()  //Returns void.
+    public virtual void Awake()
     {
         // Needs a button_generic_tap on this object. Each tap shows the configured title and text
         // in the chosen popup style.
@@ -23,12 +23,12 @@ public class button_help_popup : MonoBehaviour
         button.SetDelegate(new CallableAction(OnPress));
     }
 
-    public virtual void OnPress()  //Returns void.
+    public virtual void OnPress()
     {
         PopupMgr.ShowPopup(MsgTitle, MsgText, Style);
     }
 
-    public virtual void Main()  //Returns void.
+    public virtual void Main()
     {
     }
 }

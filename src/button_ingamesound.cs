@@ -4,19 +4,19 @@ using UnityEngine;
 [Serializable]
 public class button_ingamesound : MonoBehaviour
 {
-    public button_ingamesound()  //Class constructor.
+    public button_ingamesound()
     {
     }
 
-    public virtual void Awake()  //Returns void.
+    public virtual void Awake()
     {
     }
 
-    public virtual void Start()  //Returns void.
+    public virtual void Start()
     {
     }
 
-    public virtual void Main()  //Returns void.
+    public virtual void Main()
     {
     }
 }

@@ -9,11 +9,11 @@ public class button_load_level : MonoBehaviour
         
         private FadeInOut e_Sprite;
         
-        public button_load_level() //Class constructor.
+        public button_load_level()
         {
         }
         
-        public virtual void Awake() //Returns void.
+        public virtual void Awake()
         {
             // Needs a button_generic_tap here and a scene object named Fade_Graphics with a
             // FadeInOut. Find returns null without it, and GetComponent then throws.
@@ -23,7 +23,7 @@ public class button_load_level : MonoBehaviour
             e_Sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
         }
         
-        public virtual void OnPress() //Returns void.
+        public virtual void OnPress()
         {
             // A null or empty LevelName only logs a warning, and no fade starts.
             if (LevelName != null && LevelName != string.Empty) {
@@ -35,7 +35,7 @@ public class button_load_level : MonoBehaviour
             }
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }

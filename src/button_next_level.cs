@@ -12,15 +12,15 @@ public class button_next_level : MonoBehaviour
 
     public PackedSprite sprite;
 
-    public button_next_level()  //Class constructor.
+    public button_next_level()
     {
     }
 
-    public virtual void Awake()  //Returns void.
+    public virtual void Awake()
     {
     }
 
-    public virtual void Update()  //Returns void.
+    public virtual void Update()
     {
         int buttonState = ButtonUtil.State(hitObject);
         if (buttonState == ButtonUtil.BUTTON_PRESSED)
@@ -38,7 +38,7 @@ public class button_next_level : MonoBehaviour
         }
     }
 
-    public virtual void Main()  //Returns void.
+    public virtual void Main()
     {
     }
 }

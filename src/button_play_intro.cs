@@ -11,19 +11,19 @@ public class button_play_intro : MonoBehaviour
             
             public PackedSprite sprite;
             
-            public button_play_intro() //Class constructor.
+            public button_play_intro()
             {
             }
             
-            public virtual void Awake() //Returns void.
+            public virtual void Awake()
             {
             }
             
-            public virtual void Start() //Returns void.
+            public virtual void Start()
             {
             }
             
-            public virtual void Update() //Returns void.
+            public virtual void Update()
             {
                 int buttonState = ButtonUtil.State(hitObject);
                 if (buttonState == ButtonUtil.BUTTON_PRESSED)
@@ -46,12 +46,12 @@ public class button_play_intro : MonoBehaviour
                 }
             }
             
-            public virtual void startmovie() //Returns void.
+            public virtual void startmovie()
             {
                 MovieUtils.Play("intro.mp4", true);
             }
             
-            public virtual void Main() //Returns void.
+            public virtual void Main()
             {
             }
         }

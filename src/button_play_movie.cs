@@ -25,7 +25,7 @@ using UnityEngine;
 	private bool isOff = true;
 	
 	public virtual void Awake() {
-		}//Returns void
+		}
 
 	
 	/// <summary>
@@ -110,7 +110,7 @@ using UnityEngine;
 		}
 
 				
-	} //Returns void.
+	}
 
 	public virtual void Start() {
 	if(PlayerPrefs.GetInt("GameComplete") == 0) {
@@ -178,7 +178,7 @@ using UnityEngine;
 			}}
 		
 		}
-	}//Returns void
+	}
 	
 	
 	/// <summary>
@@ -225,9 +225,9 @@ using UnityEngine;
 			
 		}
 	}
-	}//Returns void
+	}
 	
 	public virtual void Main() {
-			}//Returns void
+			}
 	
 }

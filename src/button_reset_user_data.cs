@@ -4,11 +4,11 @@ using UnityEngine;
 [Serializable]
 public class button_reset_user_data : MonoBehaviour
     {
-        public button_reset_user_data() //Class constructor.
+        public button_reset_user_data()
         {
         }
         
-        public virtual void Awake() //Returns void.
+        public virtual void Awake()
         {
             button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
             button.SetDelegate(new CallableAction(VerifyResetUserData));
@@ -17,13 +17,13 @@ public class button_reset_user_data : MonoBehaviour
         /// <summary>
         /// The confirm popup comes first. Only a true result starts the reset.
         /// </summary>
-        public virtual void VerifyResetUserData() //Returns void.
+        public virtual void VerifyResetUserData()
         {
             PopupMgr.ShowPopup("Are You Sure?", "Delete all Mooniacs User Data?", PopupMgrStyle.confirm,
                 new CallableAction<bool>(ResetUserData));
         }
         
-        public virtual void ResetUserData(bool result) //Returns void.
+        public virtual void ResetUserData(bool result)
         {
             if (result) {
                 PopupMgr.ShowPopup("Processing...", "Resetting Data...", PopupMgrStyle.process);
@@ -32,7 +32,7 @@ public class button_reset_user_data : MonoBehaviour
             }
         }
         
-        public virtual void ResetUserDataPartTwo(string json) //Returns void.
+        public virtual void ResetUserDataPartTwo(string json)
         {
             if (AchievementsManager.instance != null) {
                 AchievementsManager.instance.ResetAll();
@@ -56,7 +56,7 @@ public class button_reset_user_data : MonoBehaviour
             PopupMgr.ShowPopup("Success!", "Okay, Data has been Reset!", PopupMgrStyle.done);
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }

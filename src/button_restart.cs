@@ -13,15 +13,15 @@ public class button_restart : MonoBehaviour
 
     public g_TargetNumber Parent;
 
-    public button_restart()  //Class constructor.
+    public button_restart()
     {
     }
 
-    public virtual void Awake()  //Returns void.
+    public virtual void Awake()
     {
     }
 
-    public virtual void Update()  //Returns void.
+    public virtual void Update()
     {
         int buttonState = ButtonUtil.State(hitObject);
         if (buttonState == ButtonUtil.BUTTON_PRESSED)
@@ -39,7 +39,7 @@ public class button_restart : MonoBehaviour
         }
     }
 
-    public virtual void Main()  //Returns void.
+    public virtual void Main()
     {
     }
 }

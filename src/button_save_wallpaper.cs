@@ -14,16 +14,16 @@ public class button_save_wallpaper : MonoBehaviour
     private bool done_w;
 
 
-    public button_save_wallpaper()  //Class constructor.
+    public button_save_wallpaper()
         {
         }
     
-        public virtual void Start()  //Returns void.
+        public virtual void Start()
         {
         done_w = false;
     }
         
-        public virtual void Update()  //Returns void.
+        public virtual void Update()
         {
         // One-shot per Start. After the first release, touches are no longer read and the sprite
         // stays on Unpush2.
@@ -93,7 +93,7 @@ public class button_save_wallpaper : MonoBehaviour
         }
     }
     
-        public virtual void Main()  //Returns void.
+        public virtual void Main()
         {
         }
     }

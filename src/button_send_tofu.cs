@@ -4,11 +4,11 @@ using UnityEngine;
 [Serializable]
 public class button_send_tofu : MonoBehaviour
     {
-        public button_send_tofu() //Class constructor.
+        public button_send_tofu()
         {
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }

@@ -12,15 +12,15 @@ public class button_sound : MonoBehaviour
         
         public int isSoundActive;
         
-        public button_sound() //Class constructor.
+        public button_sound()
         {
         }
         
-        public virtual void Awake() //Returns void.
+        public virtual void Awake()
         {
         }
         
-        public virtual void Start() //Returns void.
+        public virtual void Start()
         {
             // Sound value 1 means on. Anything else means off, including the unset default 0 and
             // the 2 written on release.
@@ -40,7 +40,7 @@ public class button_sound : MonoBehaviour
             }
         }
         
-        public virtual void Update() //Returns void.
+        public virtual void Update()
         {
 		int buttonState = ButtonUtil.State(hitObject);
             // Press and abort choose the On or Off frame variant from the current setting.
@@ -84,7 +84,7 @@ public class button_sound : MonoBehaviour
             }
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }

@@ -20,14 +20,14 @@ public class button_startBonusLevels : MonoBehaviour
 
     private FadeInOut e_Sprite;
 
-    public button_startBonusLevels()  //Class constructor.
+    public button_startBonusLevels()
     {
         bonusLevelNumber = 1;
         GotoStorePressName = "Press_Store";
         GotoStoreUnpressName = "Unpress_Store";
     }
 
-    public virtual void Awake()  //Returns void.
+    public virtual void Awake()
     {
 		// Every scene using this button also fades in here and stores menu_menu as Total_Level.
 		button = gameObject.GetComponent<button_generic_tap>();
@@ -39,7 +39,7 @@ public class button_startBonusLevels : MonoBehaviour
 		 
     }
 
-    public virtual void Start()  //Returns void.
+    public virtual void Start()
     {
 		// With no AchievementsManager instance, the pack stays locked unless the debug flag opens
 		// it.
@@ -58,7 +58,7 @@ public class button_startBonusLevels : MonoBehaviour
         button.Show(true);
     }
 
-    public virtual void ButtonPress()  //Returns void.
+    public virtual void ButtonPress()
     {
         // Presses do nothing with no manager or no IAP support, even for an unlocked pack.
         if (AchievementsManager.instance == null ||
@@ -81,7 +81,7 @@ public class button_startBonusLevels : MonoBehaviour
         }
     }
 
-    public virtual void Main()  //Returns void.
+    public virtual void Main()
     {
     }
 }

@@ -6,16 +6,16 @@ public class button_store_delegator : MonoBehaviour
     {
         private Boo.Lang.ICallable StoreItemDelegate;
         
-        public button_store_delegator() //Class constructor.
+        public button_store_delegator()
         {
         }
         
-        public virtual void ForceStoreItemDisplay(bool display) //Returns void.
+        public virtual void ForceStoreItemDisplay(bool display)
         {
             StoreItemDelegate.Call(new object[]{display});
         }
         
-        public virtual void Start() //Returns void.
+        public virtual void Start()
         {
             // Needs a button_generic_toggle on this object. Both touch toggles and ForceToggle
             // changes arrive in ToggleDelegate.
@@ -23,12 +23,12 @@ public class button_store_delegator : MonoBehaviour
             button.SetDelegate(new CallableAction<bool>(ToggleDelegate));
         }
         
-        public virtual void ToggleDelegate(bool toggled) //Returns void.
+        public virtual void ToggleDelegate(bool toggled)
         {
             StoreItemDelegate.Call(new object[]{toggled});
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }

@@ -11,15 +11,15 @@ public class button_tutorial : MonoBehaviour
         
         public PackedSprite sprite;
         
-        public button_tutorial() //Class constructor.
+        public button_tutorial()
         {
         }
         
-        public virtual void Awake() //Returns void.
+        public virtual void Awake()
         {
         }
         
-        public virtual void Update() //Returns void.
+        public virtual void Update()
         {
             int buttonState = ButtonUtil.State(hitObject);
             if (buttonState == ButtonUtil.BUTTON_PRESSED)
@@ -42,7 +42,7 @@ public class button_tutorial : MonoBehaviour
             }
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }

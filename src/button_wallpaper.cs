@@ -8,15 +8,15 @@ public class button_wallpaper : MonoBehaviour
         
         public PackedSprite sprite;
         
-        public button_wallpaper() //Class constructor.
+        public button_wallpaper()
         {
         }
         
-        public virtual void Awake() //Returns void.
+        public virtual void Awake()
         {
         }
         
-        public virtual void Update() //Returns void.
+        public virtual void Update()
         {
             int buttonState = ButtonUtil.State(hitObject);
             if (buttonState == ButtonUtil.BUTTON_PRESSED)
@@ -41,7 +41,7 @@ public class button_wallpaper : MonoBehaviour
             }
         }
         
-        public virtual void Main() //Returns void.
+        public virtual void Main()
         {
         }
     }
