@@ -14,6 +14,7 @@ public abstract class World : IDisposable
         // the game's own statics that outlive a scene
         typeof(PopupMgr).GetField("isPopupShowing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         g_TargetNumber.AutoPlayHintOnLoad = false;
+        typeof(ButtonUtil).GetField("lastTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, -1f);
         foreach (string table in new[] { "unverifiedInts", "unverifiedStrings" })
             ((System.Collections.IDictionary)typeof(PlayerPrefsSecure).GetField(table, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         AchievementsManager.instance = null;
