@@ -21,9 +21,9 @@ public class Store_Item_Bonus : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		BuyBonusButton.SetDelegate(new CallableAction(((Store_Item_Bonus)this).Buy));
-		BuyBonusButton_TextVersion.SetDelegate(new CallableAction(((Store_Item_Bonus)this).Buy));
-		VisitSyrorexButton.SetDelegate(new CallableAction(((Store_Item_Bonus)this).VisitSyrorex));
+		BuyBonusButton.SetDelegate(new CallableAction(Buy));
+		BuyBonusButton_TextVersion.SetDelegate(new CallableAction(Buy));
+		VisitSyrorexButton.SetDelegate(new CallableAction(VisitSyrorex));
 	}
 
 	public virtual void Start()

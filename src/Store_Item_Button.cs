@@ -42,23 +42,23 @@ public class Store_Item_Button : MonoBehaviour
 
 	public virtual void Start()
 	{
-		button = ((UnityEngine.Component)this).gameObject.GetComponent<button_generic_toggle>();
-		button.SetDelegate(new CallableAction<bool>(((Store_Item_Button)this).ButtonDelegate));
-		if (StoreItemPrefab != (UnityEngine.Object)null)
+		button = gameObject.GetComponent<button_generic_toggle>();
+		button.SetDelegate(new CallableAction<bool>(ButtonDelegate));
+		if (StoreItemPrefab != null)
 		{
 			// The item is created here in Start, so until then storeItem stays null and button
 			// presses are ignored.
-			GameObject instance = (object)UnityEngine.Object.Instantiate(StoreItemPrefab) as GameObject;
+			GameObject instance = UnityEngine.Object.Instantiate(StoreItemPrefab) as GameObject;
 			storeItem = instance.GetComponent<Store_Item_Base>();
 			// The item reports its availability back here; it starts out true, so an item that
 			// never reports can always be opened.
-			storeItem.SetAvailabilityDelegate(new CallableAction<bool>(((Store_Item_Button)this).StoreItemIsAvailable));
+			storeItem.SetAvailabilityDelegate(new CallableAction<bool>(StoreItemIsAvailable));
 		}
 	}
 
 	public virtual void ButtonDelegate(bool toggled)
 	{
-		if (storeItem != (UnityEngine.Object)null)
+		if (storeItem != null)
 		{
 			if (toggled)
 			{
@@ -88,7 +88,7 @@ public class Store_Item_Button : MonoBehaviour
 				StoreItemShowingDelegate.Call(new object[]
 				{
 					toggled,
-					((UnityEngine.Component)this).gameObject
+					gameObject
 				});
 			}
 		}

@@ -41,7 +41,7 @@ public class Store_Item_Landing : MonoBehaviour
 				PartsCollected.SetNumber(parts, 0f);
 				int tofu = PlayerPrefsSecure.GetInt("TotalTofu");
 				CapturedJujubeesCounter.SetNumber(tofu, 0f);
-				if (AchievementsManager.instance != (UnityEngine.Object)null)
+				if (AchievementsManager.instance != null)
 				{
 					// The toggle is brought into line with the stored setting;
 					// PostToFacebookToggled then sees no difference, so the setting is not flipped
@@ -64,16 +64,16 @@ public class Store_Item_Landing : MonoBehaviour
 			iconPosition.x = offscreenX;
 			OpenFeintIcon.gameObject.transform.position = iconPosition;
 		}
-		Store_Item_Base storeItemBase = ((UnityEngine.Component)this).gameObject.GetComponent<Store_Item_Base>();
-		storeItemBase.SetShowDelegate(new CallableAction<bool>(((Store_Item_Landing)this).Show));
-		PostToFacebookToggle.SetDelegate(new CallableAction<bool>(((Store_Item_Landing)this).PostToFacebookToggled));
-		ViewAchievementsButton.SetDelegate(new CallableAction(((Store_Item_Landing)this).ViewAchievements));
-		ViewLeaderboardsButton.SetDelegate(new CallableAction(((Store_Item_Landing)this).ViewLeaderboards));
+		Store_Item_Base storeItemBase = gameObject.GetComponent<Store_Item_Base>();
+		storeItemBase.SetShowDelegate(new CallableAction<bool>(Show));
+		PostToFacebookToggle.SetDelegate(new CallableAction<bool>(PostToFacebookToggled));
+		ViewAchievementsButton.SetDelegate(new CallableAction(ViewAchievements));
+		ViewLeaderboardsButton.SetDelegate(new CallableAction(ViewLeaderboards));
 	}
 
 	public virtual void ViewAchievements()
 	{
-		if (AchievementsManager.instance != (UnityEngine.Object)null)
+		if (AchievementsManager.instance != null)
 		{
 			AchievementsManager.instance.ViewAchievements();
 		}
@@ -81,7 +81,7 @@ public class Store_Item_Landing : MonoBehaviour
 
 	public virtual void ViewLeaderboards()
 	{
-		if (AchievementsManager.instance != (UnityEngine.Object)null)
+		if (AchievementsManager.instance != null)
 		{
 			AchievementsManager.instance.ViewLeaderboards();
 		}
@@ -89,7 +89,7 @@ public class Store_Item_Landing : MonoBehaviour
 
 	public virtual void PostToFacebookToggled(bool toggled)
 	{
-		if (AchievementsManager.instance != (UnityEngine.Object)null)
+		if (AchievementsManager.instance != null)
 		{
 			// The manager only offers a flip, so it is called only when the wanted state differs
 			// from the stored one.

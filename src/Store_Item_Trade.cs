@@ -49,11 +49,11 @@ public class Store_Item_Trade : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		TradeButton.SetDelegate(new CallableAction(((Store_Item_Trade)this).Trade));
-		FacebookButton.SetDelegate(new CallableAction(((Store_Item_Trade)this).SendToFacebook));
-		PurchaseJujusCounter.SetDelegate(new CallableAction<int>(((Store_Item_Trade)this).SetTradeAmount));
-		storeItem = ((UnityEngine.Component)this).gameObject.GetComponent<Store_Item_Base>();
-		storeItem.SetShowDelegate(new CallableAction<bool>(((Store_Item_Trade)this).Show));
+		TradeButton.SetDelegate(new CallableAction(Trade));
+		FacebookButton.SetDelegate(new CallableAction(SendToFacebook));
+		PurchaseJujusCounter.SetDelegate(new CallableAction<int>(SetTradeAmount));
+		storeItem = gameObject.GetComponent<Store_Item_Base>();
+		storeItem.SetShowDelegate(new CallableAction<bool>(Show));
 	}
 
 	public virtual void Start()
@@ -100,7 +100,7 @@ public class Store_Item_Trade : MonoBehaviour
 				int gears = PurchaseJujusCounter.GetNumber() / GearCost;
 				UnityEngine.Debug.Log("Player has purchased " + gears + " for " + PurchaseJujusCounter.GetNumber() + " jujubees!");
 				int totalParts = Utils.AddToPlayerPrefs("TotalParts", gears);
-				if (totalParts >= 100 && AchievementsManager.instance != (UnityEngine.Object)null)
+				if (totalParts >= 100 && AchievementsManager.instance != null)
 				{
 					AchievementsManager.instance.SetAchievementCompleted(21);
 				}
@@ -128,7 +128,7 @@ public class Store_Item_Trade : MonoBehaviour
 		{
 			UnityEngine.Debug.LogError("Don't have gears to send, yet button was pressed! Should be invisible!");
 		}
-		if (AchievementsManager.instance != (UnityEngine.Object)null)
+		if (AchievementsManager.instance != null)
 		{
 			AchievementsManager.instance.PostSwarmCommitInfoToFacebook(tofuToSend);
 		}
@@ -153,7 +153,7 @@ public class Store_Item_Trade : MonoBehaviour
 		if (tofu > 0)
 		{
 			int totalTofu;
-			if (AchievementsManager.instance != (UnityEngine.Object)null)
+			if (AchievementsManager.instance != null)
 			{
 				if (tofu >= 100)
 				{
@@ -178,7 +178,7 @@ public class Store_Item_Trade : MonoBehaviour
 			// The leaderboard and event are only sent when the stored sent total passes the check.
 			if (SyrorexSecurity.CheckInvalidPlayerPrefsIntCritical("TotalTofuSent"))
 			{
-				if (AchievementsManager.instance != (UnityEngine.Object)null)
+				if (AchievementsManager.instance != null)
 				{
 					AchievementsManager.instance.UpdateLeaderboardScore(LEADERBOARDNAMES.JUJUBEES_SENT, totalSent);
 				}

@@ -17,8 +17,8 @@ public class Store_Jujubees_Selection : MonoBehaviour
 
 	public virtual void Start()
 	{
-		button_generic_tap button = ((UnityEngine.Component)this).gameObject.GetComponent<button_generic_tap>();
-		button.SetDelegate(new CallableAction(((Store_Jujubees_Selection)this).ButtonPressedDelegate));
+		button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
+		button.SetDelegate(new CallableAction(ButtonPressedDelegate));
 	}
 
 	public virtual void ButtonPressedDelegate()

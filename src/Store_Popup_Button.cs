@@ -22,8 +22,8 @@ public class Store_Popup_Button : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		button_generic_tap button = ((UnityEngine.Component)this).GetComponent<button_generic_tap>();
-		button.SetDelegate(new CallableAction(((Store_Popup_Button)this).OnPress));
+		button_generic_tap button = GetComponent<button_generic_tap>();
+		button.SetDelegate(new CallableAction(OnPress));
 	}
 
 	public virtual void OnPress()

@@ -53,7 +53,7 @@ public class button_generic_toggle : MonoBehaviour
 				}
 				else
 				{
-					sprite.PlayAnim(GetAnimName((object)isToggled));
+					sprite.PlayAnim(GetAnimName(isToggled));
 					if (boing != null)
 					{
 						boing.Boing();
@@ -86,10 +86,10 @@ public class button_generic_toggle : MonoBehaviour
 			{
 				isToggled = toggled;
 				sprite.StopAnim();
-				sprite.PlayAnim(GetAnimName((object)isToggled));
+				sprite.PlayAnim(GetAnimName(isToggled));
 				if (!RuntimeServices.EqualityOperator(ButtonPressDelegate, null))
 				{
-					ButtonPressDelegate.Call(new object[]{(object)isToggled});
+					ButtonPressDelegate.Call(new object[]{isToggled});
 				}
 			}
 		}
@@ -153,19 +153,19 @@ public class button_generic_toggle : MonoBehaviour
 					if (buttonState == ButtonUtil.BUTTON_PRESSED)
 					{
 						sprite.StopAnim();
-						sprite.PlayAnim(GetAnimName((object)!isToggled));
+						sprite.PlayAnim(GetAnimName(!isToggled));
 					}
 					else if (buttonState == ButtonUtil.BUTTON_ABORTED)
 					{
 						sprite.StopAnim();
-						sprite.PlayAnim(GetAnimName((object)isToggled));
+						sprite.PlayAnim(GetAnimName(isToggled));
 					}
 					else if (buttonState == ButtonUtil.BUTTON_RELEASED)
 					{
 						isToggled = !isToggled;
 						if (!RuntimeServices.EqualityOperator(ButtonPressDelegate, null))
 						{
-							ButtonPressDelegate.Call(new object[]{(object)isToggled});
+							ButtonPressDelegate.Call(new object[]{isToggled});
 						}
 					}
 				}

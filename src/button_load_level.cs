@@ -20,7 +20,7 @@ public class button_load_level : MonoBehaviour
             button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
             button.SetDelegate(new CallableAction(OnPress));
             GameObject fader = GameObject.Find("Fade_Graphics");
-            e_Sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
+            e_Sprite = fader.GetComponent<FadeInOut>();
         }
         
         public virtual void OnPress()

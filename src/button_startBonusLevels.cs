@@ -33,7 +33,7 @@ public class button_startBonusLevels : MonoBehaviour
 		button = gameObject.GetComponent<button_generic_tap>();
         button.SetDelegate(new CallableAction(ButtonPress));
         GameObject fader = GameObject.Find("Fade_Graphics");
-        e_Sprite = (FadeInOut)fader.GetComponent<FadeInOut>();
+        e_Sprite = fader.GetComponent<FadeInOut>();
         e_Sprite.fadeIn();
         PlayerPrefs.SetString("Total_Level","menu_menu");
 		 
