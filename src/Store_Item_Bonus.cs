@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Store panel for the first bonus pack; it is marked unavailable when in-app purchases are not

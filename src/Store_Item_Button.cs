@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Boo.Lang;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Toggle button that opens and closes one store item built from a prefab, and reports each open or
@@ -79,7 +78,7 @@ public class Store_Item_Button : MonoBehaviour
 				storeItem.Show(toggled);
 			}
 		}
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(StoreItemShowingDelegate, null))
+		if (StoreItemShowingDelegate != null)
 		{
 			// The listener hears every close but only opens that actually showed the item, so it
 			// never hears of an open that was refused.

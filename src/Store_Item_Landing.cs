@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Landing panel showing score, hints, parts and currency, with the social-post toggle and the

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Marks the currency purchase item unavailable when there is no AchievementsManager or no IAP

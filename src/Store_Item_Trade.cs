@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Trade panel: spends currency in steps of GearCost to buy parts, records the amount for a later

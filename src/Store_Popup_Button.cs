@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Button that shows a popup with the title, text and style set in the inspector; the defaults are

@@ -99,9 +99,8 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
                     this.sprite.StopAnim();
                     this.sprite.PlayAnim(this.ButtonUnPressAnimName);
                 }
-                // Boo's equality operator is used because the delegate is typed as ICallable; with
-                // no delegate set, a release only animates.
-                if(!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.ButtonPressDelegate,null)) {
+                // With no delegate set, a release only animates.
+                if(this.ButtonPressDelegate != null) {
                     this.ButtonPressDelegate.Call(new object[]{});
                 }
             }

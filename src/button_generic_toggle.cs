@@ -87,7 +87,7 @@ public class button_generic_toggle : MonoBehaviour
 				isToggled = toggled;
 				sprite.StopAnim();
 				sprite.PlayAnim(GetAnimName(isToggled));
-				if (!RuntimeServices.EqualityOperator(ButtonPressDelegate, null))
+				if (ButtonPressDelegate != null)
 				{
 					ButtonPressDelegate.Call(new object[]{isToggled});
 				}
@@ -163,7 +163,7 @@ public class button_generic_toggle : MonoBehaviour
 					else if (buttonState == ButtonUtil.BUTTON_RELEASED)
 					{
 						isToggled = !isToggled;
-						if (!RuntimeServices.EqualityOperator(ButtonPressDelegate, null))
+						if (ButtonPressDelegate != null)
 						{
 							ButtonPressDelegate.Call(new object[]{isToggled});
 						}
