@@ -61,18 +61,16 @@ public class AwakeCamera : MonoBehaviour {
 			// First clamps the camera into the limits, then follows the target within them.
 			if (Camera.main.transform.position.y > max_Cam)
 			{
-				float temp = max_Cam;
 				Vector3 vec = Camera.main.transform.position;
-				vec.y = temp;
+				vec.y = max_Cam;
 				Camera.main.transform.position = vec;			
 			}
 			
 			if (Camera.main.transform.position.y < min_Cam)
 			{
 				
-				float temp = min_Cam;
 				Vector3 vec = Camera.main.transform.position;
-				vec.y = temp;
+				vec.y = min_Cam;
 				Camera.main.transform.position = vec	;				
 											
 			}
@@ -80,16 +78,14 @@ public class AwakeCamera : MonoBehaviour {
 			//For other followings
 			if (Camera.main.transform.position.y < target.position.y) {
 				// Follow height is capped at max_Cam so tracking never leaves the range.
-				float temp = Mathf.Min(target.position.y, max_Cam);
 				Vector3 vec = Camera.main.transform.position;
-				vec.y = temp;
+				vec.y = Mathf.Min(target.position.y, max_Cam);
 				Camera.main.transform.position = vec;
 			}
 			
 			if (Camera.main.transform.position.y > target.position.y) {
-				float temp = Mathf.Max(target.position.y, min_Cam);
 				Vector3 vec = Camera.main.transform.position;
-				vec.y = temp;
+				vec.y = Mathf.Max(target.position.y, min_Cam);
 				Camera.main.transform.position = vec	;
 			}
 		}		

@@ -40,14 +40,12 @@ public class BoingEffect : MonoBehaviour {
 				Scale = 0;
 			}
 			// x and y scale change in opposite directions for a squash and stretch.
-			float temp = 1 + Scale;
 			Vector3 vec = Sprite.transform.localScale;
-			vec.x = temp;
+			vec.x = 1 + Scale;
 			Sprite.transform.localScale = vec;
 			
-			temp = 1 - Scale;
 			vec = Sprite.transform.localScale;
-			vec.y = temp;
+			vec.y = 1 - Scale;
 			Sprite.transform.localScale = vec;		
 		}
 	}

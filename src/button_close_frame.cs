@@ -14,10 +14,9 @@ public class button_close_frame : UnityEngine.MonoBehaviour{
     }
     public  virtual new void Update() {
         if(ButtonUtil.State(this.hitObject) == ButtonUtil.BUTTON_RELEASED) {
-            int zValue = 100;
             UnityEngine.Vector3 pos;
             pos = this.sprite.gameObject.transform.position;
-            pos.z = zValue;
+            pos.z = 100;
             this.sprite.gameObject.transform.position = pos;
             // All three movie buttons must be assigned, or the call throws NullReferenceException
             // after the frame has already moved.

@@ -32,24 +32,21 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
             }
             // x and z are restored from the local position captured in Awake, undoing the
             // offscreen move made by hiding; y is left unchanged.
-            float num1 = this.origPos.x;
             UnityEngine.Vector3 position1;
             position1 = gameObject.transform.localPosition;
-            position1.x = num1;
+            position1.x = this.origPos.x;
             gameObject.transform.localPosition = position1;
-            float num2 = this.origPos.z;
             UnityEngine.Vector3 position2;
             position2 = gameObject.transform.localPosition;
-            position2.z = num2;
+            position2.z = this.origPos.z;
             gameObject.transform.localPosition = position2;
         }
         else {
             // Hiding also moves the object to world x = 1024 so it sits outside the touch area;
             // this is a world position, while Show restores a local one.
-            float num3 = 1024;
             UnityEngine.Vector3 position3;
             position3 = gameObject.transform.position;
-            position3.x = num3;
+            position3.x = 1024;
             gameObject.transform.position = position3;
         }
     }

@@ -59,13 +59,11 @@ public class button_generic_toggle : MonoBehaviour
 						boing.Boing();
 					}
 				}
-				float origX = origPos.x;
 				Vector3 localPosX = gameObject.transform.localPosition;
-				localPosX.x = origX;
+				localPosX.x = origPos.x;
 				gameObject.transform.localPosition = localPosX;
-				float origZ = origPos.z;
 				Vector3 localPosZ = gameObject.transform.localPosition;
-				localPosZ.z = origZ;
+				localPosZ.z = origPos.z;
 				gameObject.transform.localPosition = localPosZ;
 			}
 			else
@@ -149,7 +147,7 @@ public class button_generic_toggle : MonoBehaviour
 				// SetDisabled clears it.
 				if (!isToggled || !NoUnToggle)
 				{
-					int buttonState = ButtonUtil.State(@gameObject);
+					int buttonState = ButtonUtil.State(gameObject);
 					if (buttonState == ButtonUtil.BUTTON_PRESSED)
 					{
 						sprite.StopAnim();
