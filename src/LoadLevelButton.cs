@@ -23,8 +23,8 @@ public class LoadLevelButton : MonoBehaviour
 
     public virtual void Start()
     {
-        GameObject gameObject = GameObject.Find("Fade_Graphics");
-        FadeInOut component = gameObject.GetComponent<FadeInOut>();
+        GameObject fade_Graphics = GameObject.Find("Fade_Graphics");
+        FadeInOut component = fade_Graphics.GetComponent<FadeInOut>();
         // Sets the fade target before fadeIn so the fade object holds this button's level.
         component.LoadLevelName = this.levelToLoad;
         component.fadeIn();
@@ -32,14 +32,13 @@ public class LoadLevelButton : MonoBehaviour
 
     public virtual void Update()
     {
-        bool flag = true;
         if (this.FirstTime)
         {
             this.Unlocked = false;
             // x == 1 marks the level unlocked; y is the star count 0 to 4, and other y values
             // leave the status animation unchanged.
-            Vector3 vector3 = PlayerPrefsSecure.GetVector3(this.levelToLoad);
-            if (vector3.x == 1f || this.AllwaysActive || GameDebug.UnlockAllLevels)
+            Vector3 record = PlayerPrefsSecure.GetVector3(this.levelToLoad);
+            if (record.x == 1f || this.AllwaysActive || GameDebug.UnlockAllLevels)
             {
                 this.Unlocked = true;
             }
@@ -49,27 +48,27 @@ public class LoadLevelButton : MonoBehaviour
             }
             if (this.Unlocked)
             {
-                if (vector3.y == 0f)
+                if (record.y == 0f)
                 {
                     this.StatusObject.StopAnim();
                     this.StatusObject.PlayAnim("Tofu");
                 }
-                if (vector3.y == 1f)
+                if (record.y == 1f)
                 {
                     this.StatusObject.StopAnim();
                     this.StatusObject.PlayAnim("1Star");
                 }
-                if (vector3.y == 2f)
+                if (record.y == 2f)
                 {
                     this.StatusObject.StopAnim();
                     this.StatusObject.PlayAnim("2Star");
                 }
-                if (vector3.y == 3f)
+                if (record.y == 3f)
                 {
                     this.StatusObject.StopAnim();
                     this.StatusObject.PlayAnim("3Star");
                 }
-                if (vector3.y == 4f)
+                if (record.y == 4f)
                 {
                     this.StatusObject.StopAnim();
                     this.StatusObject.PlayAnim("Superstar");
@@ -86,32 +85,32 @@ public class LoadLevelButton : MonoBehaviour
         }
         // The pulse is applied only while the bubble is active, which the lock branch prevents for
         // locked levels.
-        if (this.BubbleObject.active == flag)
+        if (this.BubbleObject.active)
         {
             this.Timer = this.Timer + Time.smoothDeltaTime;
             // Together the two lines advance the phase by 4 radians per second; x and y scale in
             // opposite directions by 2 percent.
             this.Timer = this.Timer + Time.smoothDeltaTime * 3f;
-            float single = Mathf.Sin(this.Timer) * 0.02f;
+            float pulse = Mathf.Sin(this.Timer) * 0.02f;
             Vector3 scale = this.BubbleObject.transform.localScale;
-            scale.x = 1f + single;
+            scale.x = 1f + pulse;
             this.BubbleObject.transform.localScale = scale;
             scale = this.BubbleObject.transform.localScale;
-            scale.y = 1f - single;
+            scale.y = 1f - pulse;
             this.BubbleObject.transform.localScale = scale;
         }
         if (this.Unlocked)
         {
-            int num = ButtonUtil.State(this.hitObject);
-            if (num == ButtonUtil.BUTTON_RELEASED)
+            int state = ButtonUtil.State(this.hitObject);
+            if (state == ButtonUtil.BUTTON_RELEASED)
             {
                 // Resets the player start position and camera flag that the next level reads.
                 PlayerPrefs.SetFloat("PlayerLevelX", 2.9f);
                 PlayerPrefs.SetFloat("PlayerLevelY", 17f);
                 PlayerPrefs.SetFloat("PlayerLevelZ", 0f);
                 PlayerPrefs.SetInt("MoveCamera", 0);
-                GameObject gameObject = GameObject.Find("Fade_Graphics");
-                FadeInOut component = gameObject.GetComponent<FadeInOut>();
+                GameObject fade_Graphics = GameObject.Find("Fade_Graphics");
+                FadeInOut component = fade_Graphics.GetComponent<FadeInOut>();
                 component.LoadLevelName = this.levelToLoad;
                 // Goes to the tutorial only for world_1_1_01 when nothing has been played yet;
                 // everything else goes through menu_memory.
@@ -124,10 +123,9 @@ public class LoadLevelButton : MonoBehaviour
                     {
                         // On non-first-gen devices the level loads at once, skipping the fade.
                         Application.LoadLevel(PlayerPrefs.GetString("FadeLevel"));
-                        int num1 = 5;
-                        Vector3 vector33 = this.LoadingLvl.transform.position;
-                        vector33.z = (float)num1;
-                        this.LoadingLvl.transform.position = vector33;
+                        Vector3 position = this.LoadingLvl.transform.position;
+                        position.z = 5f;
+                        this.LoadingLvl.transform.position = position;
                     }
                     else
                     {

@@ -16,8 +16,8 @@ public class LoadLevelButtonMenu : MonoBehaviour
 
     public virtual void Start()
     {
-        GameObject gameObject = GameObject.Find("Fade_Graphics");
-        FadeInOut component = gameObject.GetComponent<FadeInOut>();
+        GameObject fade_Graphics = GameObject.Find("Fade_Graphics");
+        FadeInOut component = fade_Graphics.GetComponent<FadeInOut>();
         component.LoadLevelName = this.levelToLoad;
         component.fadeIn();
         PlayerPrefs.SetString("Total_Level", "menu_menu");
@@ -32,18 +32,18 @@ public class LoadLevelButtonMenu : MonoBehaviour
 
     public virtual void Update()
     {
-        int num = ButtonUtil.State(this.hitObject);
-        if (num == ButtonUtil.BUTTON_PRESSED)
+        int state = ButtonUtil.State(this.hitObject);
+        if (state == ButtonUtil.BUTTON_PRESSED)
         {
             this.sprite.StopAnim();
             this.sprite.PlayAnim("Push");
         }
-        else if (num == ButtonUtil.BUTTON_ABORTED)
+        else if (state == ButtonUtil.BUTTON_ABORTED)
         {
             this.sprite.StopAnim();
             this.sprite.PlayAnim("Unpush");
         }
-        else if (num == ButtonUtil.BUTTON_RELEASED)
+        else if (state == ButtonUtil.BUTTON_RELEASED)
         {
             if (!this.isGameCenterButt)
             {
@@ -51,8 +51,8 @@ public class LoadLevelButtonMenu : MonoBehaviour
                 PlayerPrefs.SetFloat("PlayerLevelY", 17f);
                 PlayerPrefs.SetFloat("PlayerLevelZ", 0f);
                 PlayerPrefs.SetInt("MoveCamera", 0);
-                GameObject gameObject = GameObject.Find("Fade_Graphics");
-                FadeInOut component = gameObject.GetComponent<FadeInOut>();
+                GameObject fade_Graphics = GameObject.Find("Fade_Graphics");
+                FadeInOut component = fade_Graphics.GetComponent<FadeInOut>();
                 component.LoadLevelName = this.levelToLoad;
                 // isTofuButton and isStartButton are not exclusive; a tofu button without
                 // isStartButton calls fadeOut twice through the else below.

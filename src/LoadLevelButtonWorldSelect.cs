@@ -23,8 +23,8 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
 
     public virtual void Start()
     {
-        GameObject gameObject = GameObject.Find("Fade_Graphics");
-        FadeInOut component = gameObject.GetComponent<FadeInOut>();
+        GameObject fade_Graphics = GameObject.Find("Fade_Graphics");
+        FadeInOut component = fade_Graphics.GetComponent<FadeInOut>();
         component.LoadLevelName = this.levelToLoad;
         component.fadeIn();
     }
@@ -35,13 +35,13 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
         {
             this.isFirst = false;
             // Keys follow the pattern World_<world>_<level>_Complete, e.g. "World_2_3_Complete".
-            string str = "World_" + this.WorldNumber + "_" + this.WorldLevel + "_Complete";
-            string str1 = "World_" + this.WorldNumber + "_" + this.WorldLevel + "_CompleteSum";
-            int num = PlayerPrefs.GetInt(str);
-            int sum = PlayerPrefs.GetInt(str1);
+            string completeKey = "World_" + this.WorldNumber + "_" + this.WorldLevel + "_Complete";
+            string completeSumKey = "World_" + this.WorldNumber + "_" + this.WorldLevel + "_CompleteSum";
+            int completedLevels = PlayerPrefs.GetInt(completeKey);
+            int sum = PlayerPrefs.GetInt(completeSumKey);
             // The animation name is the count as text, so NumberObject needs clips named "0", "1"
             // and so on.
-            string numberAnim = string.Empty + num;
+            string numberAnim = string.Empty + completedLevels;
             this.NumberObject.StopAnim();
             this.NumberObject.PlayAnim(numberAnim);
             // A zero sum locks the button unless it is forced open; the star tiers follow in steps
@@ -111,9 +111,9 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
             // 1 opens only from its own progress or a force flag.
             if (!this.AlwaysActive && !GameDebug.UnlockAllLevels && sum == 0 && this.WorldLevel > 1)
             {
-                string str2 = "World_" + this.WorldNumber + "_" + (this.WorldLevel - 1) + "_Complete";
-                int num1 = PlayerPrefs.GetInt(str2);
-                if (num1 == 10)
+                string previousCompleteKey = "World_" + this.WorldNumber + "_" + (this.WorldLevel - 1) + "_Complete";
+                int previousCompletedLevels = PlayerPrefs.GetInt(previousCompleteKey);
+                if (previousCompletedLevels == 10)
                 {
                     this.StatusObject.StopAnim();
                     this.StatusObject.PlayAnim("tofu");
@@ -124,15 +124,15 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
         // CanClick is false only for a locked level that the previous level did not open.
         if (this.CanClick)
         {
-            int num2 = ButtonUtil.State(this.hitObject);
-            if (num2 == ButtonUtil.BUTTON_RELEASED)
+            int state = ButtonUtil.State(this.hitObject);
+            if (state == ButtonUtil.BUTTON_RELEASED)
             {
                 PlayerPrefs.SetFloat("PlayerLevelX", 2.9f);
                 PlayerPrefs.SetFloat("PlayerLevelY", 17f);
                 PlayerPrefs.SetFloat("PlayerLevelZ", 0f);
                 PlayerPrefs.SetInt("MoveCamera", 0);
-                GameObject gameObject = GameObject.Find("Fade_Graphics");
-                FadeInOut fadeInOut = gameObject.GetComponent<FadeInOut>();
+                GameObject fade_Graphics = GameObject.Find("Fade_Graphics");
+                FadeInOut fadeInOut = fade_Graphics.GetComponent<FadeInOut>();
                 fadeInOut.LoadLevelName = this.levelToLoad;
                 fadeInOut.fadeOut();
             }

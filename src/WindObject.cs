@@ -83,13 +83,13 @@ public class WindObject : MonoBehaviour
                 base.transform.position = position;
                 // Shrink amount 0 to LeafScaleModif; with LeafScale 1 and LeafScaleModif 0.5 the
                 // leaf ends between 0.5 and 1.0 in x and y alike.
-                float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                 Vector3 scale = base.transform.localScale;
-                scale.x = this.LeafScale - single;
+                scale.x = this.LeafScale - shrink;
                 base.transform.localScale = scale;
                 scale = base.transform.localScale;
-                scale.y = this.LeafScale - single;
+                scale.y = this.LeafScale - shrink;
                 base.transform.localScale = scale;
 
                 // Sway amplitude, SideChange to SideChange + SideModif: 5 to 7 with the defaults.
@@ -109,13 +109,13 @@ public class WindObject : MonoBehaviour
                 Vector3 position = base.transform.position;
                 position.x = (float)startX;
                 base.transform.position = position;
-                float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                 Vector3 scale = base.transform.localScale;
-                scale.x = this.LeafScale - single;
+                scale.x = this.LeafScale - shrink;
                 base.transform.localScale = scale;
                 scale = base.transform.localScale;
-                scale.y = this.LeafScale - single;
+                scale.y = this.LeafScale - shrink;
                 base.transform.localScale = scale;
 
                 this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);
@@ -133,13 +133,13 @@ public class WindObject : MonoBehaviour
                 Vector3 position = base.transform.position;
                 position.y = (float)startY;
                 base.transform.position = position;
-                float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                 Vector3 scale = base.transform.localScale;
-                scale.x = this.LeafScale - single;
+                scale.x = this.LeafScale - shrink;
                 base.transform.localScale = scale;
                 scale = base.transform.localScale;
-                scale.y = this.LeafScale - single;
+                scale.y = this.LeafScale - shrink;
                 base.transform.localScale = scale;
 
                 this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);
@@ -157,13 +157,13 @@ public class WindObject : MonoBehaviour
                 Vector3 position = base.transform.position;
                 position.y = (float)startY;
                 base.transform.position = position;
-                float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                 Vector3 scale = base.transform.localScale;
-                scale.x = this.LeafScale - single;
+                scale.x = this.LeafScale - shrink;
                 base.transform.localScale = scale;
                 scale = base.transform.localScale;
-                scale.y = this.LeafScale - single;
+                scale.y = this.LeafScale - shrink;
                 base.transform.localScale = scale;
 
                 this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);
@@ -210,13 +210,13 @@ public class WindObject : MonoBehaviour
                     position = base.transform.position;
                     position.x = (float)startX;
                     base.transform.position = position;
-                    float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                    float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                     Vector3 scale = base.transform.localScale;
-                    scale.x = this.LeafScale - single;
+                    scale.x = this.LeafScale - shrink;
                     base.transform.localScale = scale;
                     scale = base.transform.localScale;
-                    scale.y = this.LeafScale - single;
+                    scale.y = this.LeafScale - shrink;
                     base.transform.localScale = scale;
 
                     this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);
@@ -245,13 +245,13 @@ public class WindObject : MonoBehaviour
                     position = base.transform.position;
                     position.x = (float)startX;
                     base.transform.position = position;
-                    float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                    float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                     Vector3 scale = base.transform.localScale;
-                    scale.x = this.LeafScale - single;
+                    scale.x = this.LeafScale - shrink;
                     base.transform.localScale = scale;
                     scale = base.transform.localScale;
-                    scale.y = this.LeafScale - single;
+                    scale.y = this.LeafScale - shrink;
                     base.transform.localScale = scale;
 
                     this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);
@@ -280,13 +280,13 @@ public class WindObject : MonoBehaviour
                     position = base.transform.position;
                     position.y = (float)startY;
                     base.transform.position = position;
-                    float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                    float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                     Vector3 scale = base.transform.localScale;
-                    scale.x = this.LeafScale - single;
+                    scale.x = this.LeafScale - shrink;
                     base.transform.localScale = scale;
                     scale = base.transform.localScale;
-                    scale.y = this.LeafScale - single;
+                    scale.y = this.LeafScale - shrink;
                     base.transform.localScale = scale;
 
                     this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);
@@ -315,13 +315,13 @@ public class WindObject : MonoBehaviour
                     position = base.transform.position;
                     position.y = (float)startY;
                     base.transform.position = position;
-                    float single = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
+                    float shrink = UnityEngine.Random.Range(0f, this.LeafScaleModif * 10f) / 10f;
 
                     Vector3 scale = base.transform.localScale;
-                    scale.x = this.LeafScale - single;
+                    scale.x = this.LeafScale - shrink;
                     base.transform.localScale = scale;
                     scale = base.transform.localScale;
-                    scale.y = this.LeafScale - single;
+                    scale.y = this.LeafScale - shrink;
                     base.transform.localScale = scale;
 
                     this.yChange = this.SideChange + UnityEngine.Random.Range(0f, this.SideModif);

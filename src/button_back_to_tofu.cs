@@ -39,11 +39,11 @@ public class button_back_to_tofu : UnityEngine.MonoBehaviour{
                 int a1 = UnityEngine.PlayerPrefs.GetInt(con1);
                 int a2 = UnityEngine.PlayerPrefs.GetInt(con2);
                 int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
-                // Stars still missing; with 30, 25 and 10 stored, cs = 75 - 65 = 10 > 0, so the
-                // locked menu is loaded. checked throws OverflowException if the stored sums are
+                // Stars still missing; with 30, 25 and 10 stored, missingStars = 75 - 65 = 10 > 0, so
+                // the locked menu is loaded. checked throws OverflowException if the stored sums are
                 // extreme.
-                int cs = checked(this.World1 - a1 - a2 - a3);
-                if(cs > 0) {
+                int missingStars = checked(this.World1 - a1 - a2 - a3);
+                if(missingStars > 0) {
                     component.LoadLevelName = "world_2_menu_alt";
                 }
                 else {
@@ -62,8 +62,8 @@ public class button_back_to_tofu : UnityEngine.MonoBehaviour{
                     int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                     // Compares world 1 and world 2 stars combined against 150; for example 70 + 60
                     // = 130 leaves 20 missing.
-                    int cs = checked(this.World2 - a4 - a5 - a6 - a1 - a2 - a3);
-                    if(cs > 0) {
+                    int missingStars = checked(this.World2 - a4 - a5 - a6 - a1 - a2 - a3);
+                    if(missingStars > 0) {
                         component.LoadLevelName = "world_3_menu_alt";
                     }
                     else {

@@ -40,8 +40,8 @@ public class button_back_tofu : UnityEngine.MonoBehaviour{
                 int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                 // Missing stars; 75 - (25 + 25 + 25) = 0 means world 2 is unlocked. The checked
                 // subtraction throws on overflow.
-                int cs = checked(this.World1 - a1 - a2 - a3);
-                if(cs > 0) {
+                int missingStars = checked(this.World1 - a1 - a2 - a3);
+                if(missingStars > 0) {
                     component.LoadLevelName = "world_2_menu_alt";
                 }
             }
@@ -57,8 +57,8 @@ public class button_back_tofu : UnityEngine.MonoBehaviour{
                     int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                     // All six level-group sums count toward 150; any positive remainder keeps
                     // world 3 locked.
-                    int cs = checked(this.World2 - a4 - a5 - a6 - a1 - a2 - a3);
-                    if(cs > 0) {
+                    int missingStars = checked(this.World2 - a4 - a5 - a6 - a1 - a2 - a3);
+                    if(missingStars > 0) {
                         component.LoadLevelName = "world_3_menu_alt";
                     }
                 }

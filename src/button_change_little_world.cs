@@ -49,8 +49,8 @@ public class button_change_little_world : UnityEngine.MonoBehaviour{
                     int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                     // 75 minus the three world 1 sums; any positive result means world 2 is still
                     // locked.
-                    int cs = checked(this.World1 - a1 - a2 - a3);
-                    if(cs > 0) {
+                    int missingStars = checked(this.World1 - a1 - a2 - a3);
+                    if(missingStars > 0) {
                         component.LoadLevelName = "world_2_menu_alt";
                     }
                 }
@@ -66,8 +66,8 @@ public class button_change_little_world : UnityEngine.MonoBehaviour{
                         int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                         // 150 minus all six world 1 and world 2 sums; for example 150 - 140 = 10
                         // keeps world 3 locked.
-                        int cs = checked(this.World2 - a4 - a5 - a6 - a1 - a2 - a3);
-                        if(cs > 0) {
+                        int missingStars = checked(this.World2 - a4 - a5 - a6 - a1 - a2 - a3);
+                        if(missingStars > 0) {
                             component.LoadLevelName = "world_3_menu_alt";
                         }
                     }

@@ -46,9 +46,9 @@ public class button_change_world : UnityEngine.MonoBehaviour{
                 int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                 // 75 minus the world 1 star sums; with 75 or more the debug flag is not needed to
                 // reach "world_2_menu".
-                int cs = checked(this.World1 - a1 - a2 - a3);
+                int missingStars = checked(this.World1 - a1 - a2 - a3);
                 // GameDebug.UnlockAllLevels forces the unlocked menu even when stars are short.
-                if(cs > 0 && ! GameDebug.UnlockAllLevels) {
+                if(missingStars > 0 && ! GameDebug.UnlockAllLevels) {
                     // levelToLoad is overwritten on the component itself, so the inspector value
                     // is replaced for the rest of this object's life.
                     this.levelToLoad = "world_2_menu_alt";
@@ -69,8 +69,8 @@ public class button_change_world : UnityEngine.MonoBehaviour{
                     int a3 = UnityEngine.PlayerPrefs.GetInt(con3);
                     // Worlds 1 and 2 combined must reach 150; a checked subtraction throws on
                     // overflow.
-                    int cs = checked(this.World2 - a11 - a12 - a13 - a1 - a2 - a3);
-                    if(cs > 0 && ! GameDebug.UnlockAllLevels) {
+                    int missingStars = checked(this.World2 - a11 - a12 - a13 - a1 - a2 - a3);
+                    if(missingStars > 0 && ! GameDebug.UnlockAllLevels) {
                         this.levelToLoad = "world_3_menu_alt";
                     }
                     else {
@@ -83,8 +83,8 @@ public class button_change_world : UnityEngine.MonoBehaviour{
                         int a11 = UnityEngine.PlayerPrefs.GetInt(con1);
                         int a12 = UnityEngine.PlayerPrefs.GetInt(con2);
                         int a13 = UnityEngine.PlayerPrefs.GetInt(con3);
-                        int cs = checked(this.World1 - a11 - a12 - a13);
-                        if(cs > 0 && ! GameDebug.UnlockAllLevels) {
+                        int missingStars = checked(this.World1 - a11 - a12 - a13);
+                        if(missingStars > 0 && ! GameDebug.UnlockAllLevels) {
                             this.levelToLoad = "world_2_menu_alt";
                         }
                         else {

@@ -4,7 +4,7 @@ using System;
 [System.Serializable]
 public class button_enter_registration_screen : UnityEngine.MonoBehaviour{
     public string LevelName;
-    private FadeInOut e_Sprite;
+    private FadeInOut fadeInOut;
     public button_enter_registration_screen() {
     }
     public  virtual new void Awake() {
@@ -16,7 +16,7 @@ public class button_enter_registration_screen : UnityEngine.MonoBehaviour{
         UnityEngine.GameObject fade_Graphics;
         fade_Graphics = UnityEngine.GameObject.Find("Fade_Graphics");
         // Cached in Awake, so "Fade_Graphics" must exist in the scene when this object wakes.
-        this.e_Sprite = fade_Graphics.GetComponent<FadeInOut>();
+        this.fadeInOut = fade_Graphics.GetComponent<FadeInOut>();
     }
     public  virtual new void OnPress() {
         if(! SelrivoBase.IsLoggedIn()) {
@@ -31,8 +31,8 @@ public class button_enter_registration_screen : UnityEngine.MonoBehaviour{
                 // A null or empty LevelName only logs a warning, so a missing inspector value
                 // leaves the tap with no visible effect.
                 if(this.LevelName != null && this.LevelName != string.Empty) {
-                    this.e_Sprite.LoadLevelName = this.LevelName;
-                    this.e_Sprite.fadeOut();
+                    this.fadeInOut.LoadLevelName = this.LevelName;
+                    this.fadeInOut.fadeOut();
                 }
                 else {
                     UnityEngine.Debug.LogWarning(("No LevelName specified for button."));

@@ -7,7 +7,7 @@ public class button_load_level : MonoBehaviour
         
         public string LevelName;
         
-        private FadeInOut e_Sprite;
+        private FadeInOut fadeInOut;
         
         public button_load_level()
         {
@@ -20,15 +20,15 @@ public class button_load_level : MonoBehaviour
             button_generic_tap button = gameObject.GetComponent<button_generic_tap>();
             button.SetDelegate(new CallableAction(OnPress));
             GameObject fader = GameObject.Find("Fade_Graphics");
-            e_Sprite = fader.GetComponent<FadeInOut>();
+            fadeInOut = fader.GetComponent<FadeInOut>();
         }
         
         public virtual void OnPress()
         {
             // A null or empty LevelName only logs a warning, and no fade starts.
             if (LevelName != null && LevelName != string.Empty) {
-                e_Sprite.LoadLevelName = LevelName;
-                e_Sprite.fadeOut();
+                fadeInOut.LoadLevelName = LevelName;
+                fadeInOut.fadeOut();
             }
             else {
                 Debug.LogWarning("No LevelName specified for button.");

@@ -49,11 +49,11 @@ using UnityEngine;
 		}
 		else {
 			gameObject.active = true;
-			var num = PlayerPrefs.GetInt("TotalParts");
+			var parts = PlayerPrefs.GetInt("TotalParts");
 			if (isMovie1) {
 				// Uses >=, so equal counts unlock. For example, a limit score of 30 with
 				// TotalParts 30 hides the marker and enables the button.
-				if (num >= limit1.score) {
+				if (parts >= limit1.score) {
 					tv1.StopAnim();
 					tv1.PlayAnim("4");		
 					sprite.StopAnim();
@@ -72,7 +72,7 @@ using UnityEngine;
 			// If several flags are set, each block overwrites isOff and the sprite, so the last
 			// set flag decides the initial look.
 			if (isMovie2) {
-				if (num >= limit2.score) {
+				if (parts >= limit2.score) {
 					tv2.StopAnim();
 					tv2.PlayAnim("5");		
 					sprite.StopAnim();
@@ -89,7 +89,7 @@ using UnityEngine;
 					limit2.gameObject.SetActiveRecursively(true);
 			}}
 			if (isMovie3) {
-				if (num >= limit3.score) {
+				if (parts >= limit3.score) {
 					tv3.StopAnim();
 					tv3.PlayAnim("6");		
 					sprite.StopAnim();
@@ -126,10 +126,10 @@ using UnityEngine;
 			tv3.PlayAnim("3");
 		}
 		else {
-			var num = PlayerPrefs.GetInt("TotalParts");
+			var parts = PlayerPrefs.GetInt("TotalParts");
 
 			if (isMovie1) {
-				if (num >= limit1.score) {
+				if (parts >= limit1.score) {
 					tv1.StopAnim();
 					tv1.PlayAnim("4");		
 					sprite.StopAnim();
@@ -145,7 +145,7 @@ using UnityEngine;
 					isOff = true;
 			}}
 			if (isMovie2) {
-				if (num >= limit2.score) {
+				if (parts >= limit2.score) {
 					tv2.StopAnim();
 					tv2.PlayAnim("5");		
 					sprite.StopAnim();
@@ -161,7 +161,7 @@ using UnityEngine;
 					isOff = true;
 			}}
 			if (isMovie3) {
-				if (num >= limit3.score) {
+				if (parts >= limit3.score) {
 					tv3.StopAnim();
 					tv3.PlayAnim("6");		
 					sprite.StopAnim();
@@ -186,16 +186,16 @@ using UnityEngine;
 	/// ever clears isOff.
 	/// </summary>
 	public virtual void Update() {
-	var num = PlayerPrefs.GetInt("TotalParts");
+	var parts = PlayerPrefs.GetInt("TotalParts");
 		
-		if(isMovie1  && num >= limit1.score) {
+		if(isMovie1  && parts >= limit1.score) {
 						isOff = false;}
 
 		
-		if(isMovie2  && num >= limit2.score) {
+		if(isMovie2  && parts >= limit2.score) {
 						isOff = false;}
 		
-		if(isMovie3  && num >= limit3.score) {
+		if(isMovie3  && parts >= limit3.score) {
 						isOff = false;}
 
 	// While isOff is true, touches are ignored and the Off frame stays.

@@ -18,7 +18,7 @@ public class button_startBonusLevels : MonoBehaviour
 
     private bool isUnlocked;
 
-    private FadeInOut e_Sprite;
+    private FadeInOut fadeInOut;
 
     public button_startBonusLevels()
     {
@@ -33,8 +33,8 @@ public class button_startBonusLevels : MonoBehaviour
 		button = gameObject.GetComponent<button_generic_tap>();
         button.SetDelegate(new CallableAction(ButtonPress));
         GameObject fader = GameObject.Find("Fade_Graphics");
-        e_Sprite = fader.GetComponent<FadeInOut>();
-        e_Sprite.fadeIn();
+        fadeInOut = fader.GetComponent<FadeInOut>();
+        fadeInOut.fadeIn();
         PlayerPrefs.SetString("Total_Level","menu_menu");
 		 
     }
@@ -73,8 +73,8 @@ public class button_startBonusLevels : MonoBehaviour
         // devices load directly, with no fade.
         if (DeviceInfo.IsFirstGen) {
             PlayerPrefs.SetString("FadeLevel",levelToLoad);
-            e_Sprite.LoadLevelName = "menu_memory";
-            e_Sprite.fadeOut();
+            fadeInOut.LoadLevelName = "menu_memory";
+            fadeInOut.fadeOut();
         }
         else {
             Application.LoadLevel(levelToLoad);

@@ -34,10 +34,10 @@ public class button_wallpaper : MonoBehaviour
                 // Fade_Graphics is looked up on each release, not cached. It must exist with a
                 // FadeInOut at that moment, or this throws.
                 GameObject fader = GameObject.Find("Fade_Graphics");
-                FadeInOut e_sprite = fader.GetComponent<FadeInOut>();
+                FadeInOut fadeInOut = fader.GetComponent<FadeInOut>();
                 // The target scene is set before fadeOut starts.
-                e_sprite.LoadLevelName = "menu_wallpapers";
-                e_sprite.fadeOut();
+                fadeInOut.LoadLevelName = "menu_wallpapers";
+                fadeInOut.fadeOut();
             }
         }
         
