@@ -1,15 +1,14 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_back : UnityEngine.MonoBehaviour{
     public string levelToLoad;
     public UnityEngine.GameObject hitObject;
     public PackedSprite sprite;
     public button_back() { this.levelToLoad = "wpisz nazwe levelu"; }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         int state = ButtonUtil.State(this.hitObject);
         if(state == ButtonUtil.BUTTON_PRESSED) {
             this.sprite.StopAnim();
@@ -36,7 +35,6 @@ public class button_back : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_back_fade : UnityEngine.MonoBehaviour{
     public UnityEngine.Texture2D fadeOutTexture;
@@ -22,7 +21,7 @@ public class button_back_fade : UnityEngine.MonoBehaviour{
         this.alpha = 1f;
         this.fadeDir = -1;
     }
-    public  virtual new void OnGUI() {
+    public virtual void OnGUI() {
         if(this.isDoingFadeIn) {
             // Alpha drops by fadeSpeed per second; at the default 0.3 it reaches 0 after about
             // 3.3 s.
@@ -57,7 +56,7 @@ public class button_back_fade : UnityEngine.MonoBehaviour{
             UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(112, 32, 256, 256), this.LoadingTexture);
         }
     }
-    public  virtual new void fadeIn() {
+    public virtual void fadeIn() {
         this.alpha = 1;
         this.fadeDir = -1;
         this.isFadeInDone = false;
@@ -66,7 +65,7 @@ public class button_back_fade : UnityEngine.MonoBehaviour{
         this.isDoingFadeOut = false;
         this.tex = true;
     }
-    public  virtual new void fadeOut() {
+    public virtual void fadeOut() {
         this.alpha = 0;
         this.fadeDir = 1;
         this.isFadeInDone = false;
@@ -75,11 +74,10 @@ public class button_back_fade : UnityEngine.MonoBehaviour{
         this.isDoingFadeOut = true;
         this.tex = false;
     }
-    public  virtual new void Start() {
+    public virtual void Start() {
         // Each scene that has this component starts fully covered (alpha 1) and fades in.
         this.fadeIn();
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

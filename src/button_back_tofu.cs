@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_back_tofu : UnityEngine.MonoBehaviour{
     public string levelToLoad;
@@ -15,9 +14,9 @@ public class button_back_tofu : UnityEngine.MonoBehaviour{
         this.World1 = 75;
         this.World2 = 150;
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         int state = ButtonUtil.State(this.hitObject);
         if(state == ButtonUtil.BUTTON_PRESSED) {
             this.sprite.StopAnim();
@@ -72,7 +71,6 @@ public class button_back_tofu : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

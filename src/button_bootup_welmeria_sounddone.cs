@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_bootup_welmeria_sounddone : UnityEngine.MonoBehaviour{
     public UnityEngine.GameObject hitObject;
@@ -8,14 +7,14 @@ public class button_bootup_welmeria_sounddone : UnityEngine.MonoBehaviour{
     private bool isSoundDone;
     public button_bootup_welmeria_sounddone() {
     }
-    public  virtual new void Show(bool show) {
+    public virtual void Show(bool show) {
         // Hide takes the inverse of show.
         this.sprite.Hide(! show);
     }
-    public  virtual new bool IsSoundDone() {
+    public virtual bool IsSoundDone() {
         return this.isSoundDone;
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         int state = ButtonUtil.State(this.hitObject);
         if(state == ButtonUtil.BUTTON_PRESSED) {
             this.sprite.StopAnim();
@@ -31,7 +30,6 @@ public class button_bootup_welmeria_sounddone : UnityEngine.MonoBehaviour{
             this.isSoundDone = true;
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

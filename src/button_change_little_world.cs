@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_change_little_world : UnityEngine.MonoBehaviour{
     public string levelToLoad;
@@ -17,14 +16,14 @@ public class button_change_little_world : UnityEngine.MonoBehaviour{
         this.World1 = 75;
         this.World2 = 150;
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
         // Missing keys read as 0, so the button stays hidden until the stored count reaches 9,
         // unless the debug unlock is on.
         if(UnityEngine.PlayerPrefs.GetInt(this.levelToCheck) < 9 && ! GameDebug.UnlockAllLevels) {
           this.sprite.gameObject.active = false;
         }
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         int state = ButtonUtil.State(this.hitObject);
         if(state == ButtonUtil.BUTTON_PRESSED) {
             this.sprite.StopAnim();
@@ -85,7 +84,6 @@ public class button_change_little_world : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

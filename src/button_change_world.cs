@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_change_world : UnityEngine.MonoBehaviour{
     public string levelToLoad;
@@ -24,9 +23,9 @@ public class button_change_world : UnityEngine.MonoBehaviour{
         this.World1 = 75;
         this.World2 = 150;
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         // Declared at method scope because both the main and the dual button branches reuse these.
         UnityEngine.GameObject fade_Graphics; FadeInOut component;
         int state = ButtonUtil.State(this.hitObject);
@@ -117,7 +116,6 @@ public class button_change_world : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

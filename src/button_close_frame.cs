@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_close_frame : UnityEngine.MonoBehaviour{
     public UnityEngine.GameObject hitObject;
@@ -10,9 +9,9 @@ public class button_close_frame : UnityEngine.MonoBehaviour{
     public button_play_movie butt3;
     public button_close_frame() {
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         if(ButtonUtil.State(this.hitObject) == ButtonUtil.BUTTON_RELEASED) {
             UnityEngine.Vector3 pos;
             pos = this.sprite.gameObject.transform.position;
@@ -25,7 +24,6 @@ public class button_close_frame : UnityEngine.MonoBehaviour{
             this.butt3.Reload();
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

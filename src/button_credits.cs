@@ -1,15 +1,14 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_credits : UnityEngine.MonoBehaviour{
     public UnityEngine.GameObject hitObject;
     public PackedSprite sprite;
     public button_credits() {
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         int state = ButtonUtil.State(this.hitObject);
         if(state == ButtonUtil.BUTTON_PRESSED) {
             this.sprite.StopAnim();
@@ -30,7 +29,6 @@ public class button_credits : UnityEngine.MonoBehaviour{
             component.fadeOut();
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

@@ -1,13 +1,12 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_enter_registration_screen : UnityEngine.MonoBehaviour{
     public string LevelName;
     private FadeInOut fadeInOut;
     public button_enter_registration_screen() {
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
         button_generic_tap tap;
         tap = this.gameObject.GetComponent<button_generic_tap>();
         // Requires a button_generic_tap on the same object; without it GetComponent gives null and
@@ -18,7 +17,7 @@ public class button_enter_registration_screen : UnityEngine.MonoBehaviour{
         // Cached in Awake, so "Fade_Graphics" must exist in the scene when this object wakes.
         this.fadeInOut = fade_Graphics.GetComponent<FadeInOut>();
     }
-    public  virtual new void OnPress() {
+    public virtual void OnPress() {
         if(! SelrivoBase.IsLoggedIn()) {
             PopupMgr.ShowPopup("Whoops...", "Sorry, Registration Server Cannot be\nContacted. Please Try Again Later!", PopupMgrStyle.oops);
         }
@@ -40,7 +39,6 @@ public class button_enter_registration_screen : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

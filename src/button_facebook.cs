@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_facebook : UnityEngine.MonoBehaviour{
     public UnityEngine.GameObject hitObject;
@@ -9,7 +8,7 @@ public class button_facebook : UnityEngine.MonoBehaviour{
     private bool isDoingFacebookStuff;
     public button_facebook() {
     }
-    public  virtual new void Start() {
+    public virtual void Start() {
         // Unity's overloaded bool conversion treats a missing or destroyed AchievementsManager as
         // logged out.
         if(!AchievementsManager.instance || ! AchievementsManager.instance.IsFacebookLoggedIn()) {
@@ -21,7 +20,7 @@ public class button_facebook : UnityEngine.MonoBehaviour{
             this.sprite.PlayAnim("Out_Unpush");
         }
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         // Read every frame so the sprite follows login changes made elsewhere.
         bool isLoggedIn = AchievementsManager.instance && AchievementsManager.instance.IsFacebookLoggedIn();
         int state = ButtonUtil.State(this.hitObject);
@@ -74,7 +73,6 @@ public class button_facebook : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

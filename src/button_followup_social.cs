@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_followup_social : UnityEngine.MonoBehaviour{
     public bool isFacebookButton;
@@ -8,13 +7,13 @@ public class button_followup_social : UnityEngine.MonoBehaviour{
     public bool isMoreGamesButton;
     public button_followup_social() {
     }
-    public  virtual new void Start() {
+    public virtual void Start() {
         button_generic_tap tap;
         tap = this.gameObject.GetComponent<button_generic_tap>();
         // Requires a button_generic_tap on the same object to deliver taps.
         tap.SetDelegate(new CallableAction(this.Click));
     }
-    public  virtual new void Click() {
+    public virtual void Click() {
         if(UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable) {
             // Any current resolution wider than 512 pixels is treated as a tablet, and the web
             // view gets 1 for tablet and 0 otherwise.
@@ -58,7 +57,6 @@ public class button_followup_social : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
-#pragma warning restore 109

@@ -1,6 +1,5 @@
 using System;
 
-#pragma warning disable 109
 [System.Serializable]
 public class button_generic_tap : UnityEngine.MonoBehaviour{
     public string ButtonPressAnimName;
@@ -22,7 +21,7 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
     /// show is an untyped object converted with Boo truthiness, so callers can pass bool or other
     /// values.
     /// </summary>
-    public  virtual new void Show(object show) {
+    public virtual void Show(object show) {
         this.sprite.Hide(!Boo.Lang.Runtime.RuntimeServices.ToBool(show));
         if(Boo.Lang.Runtime.RuntimeServices.ToBool(show)) {
             this.sprite.StopAnim();
@@ -50,7 +49,7 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
             gameObject.transform.position = position3;
         }
     }
-    public  virtual new void SetDisabled(bool disabled) {
+    public virtual void SetDisabled(bool disabled) {
         // Repeated calls with the same value do nothing, so the boing is not replayed.
         if(disabled != this.isDisabled) {
             this.isDisabled = disabled;
@@ -66,20 +65,20 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new bool IsDisabled() {
+    public virtual bool IsDisabled() {
         return this.isDisabled;
     }
-    public  virtual new void SetDelegate(Boo.Lang.ICallable @delegate) {
+    public virtual void SetDelegate(Boo.Lang.ICallable @delegate) {
         this.ButtonPressDelegate = @delegate;
     }
-    public  virtual new void Awake() {
+    public virtual void Awake() {
         // Awake caches the sprite and starting position; Show or SetDisabled called before Awake
         // would see a null sprite.
         this.sprite = this.gameObject.GetComponent<PackedSprite>();
         this.origPos = this.gameObject.transform.localPosition;
         this.boing = this.gameObject.GetComponent<BoingEffect>();
     }
-    public  virtual new void Update() {
+    public virtual void Update() {
         // Hidden or disabled buttons ignore touches and the back key entirely.
         if(!this.sprite.IsHidden() && ! this.isDisabled) {
             int state = ButtonUtil.State(this.gameObject);
@@ -103,7 +102,7 @@ public class button_generic_tap : UnityEngine.MonoBehaviour{
             }
         }
     }
-    public  virtual new void Main() {
+    public virtual void Main() {
     }
 }
 
@@ -124,4 +123,3 @@ internal sealed class CallableAction : Boo.Lang.ICallable {
         return null;
     }
 }
-#pragma warning restore 109
