@@ -1,4 +1,4 @@
-// Stand-in for the Boo and UnityScript runtime types that the decompiled scripts call.
+// Stand-in for the Boo and UnityScript runtime types that the scripts call.
 using System.Collections.Generic;
 using System.Globalization;
 
