@@ -32,7 +32,7 @@ public class ColliderObj : MonoBehaviour {
 	
 	public virtual void Start()
 	{		
-		GameObject scriptHolder = GameObject.Find("g_TargetNumber") as GameObject;
+		GameObject scriptHolder = GameObject.Find("g_TargetNumber");
 		targetNumber	= scriptHolder.GetComponent<g_TargetNumber>();			
 		
 		if (Bubble != null) BubbleCollider = Bubble.GetComponent<SphereCollider>();
@@ -42,9 +42,8 @@ public class ColliderObj : MonoBehaviour {
 		start = false;
 		counted = false;
 		
-		int temp = 0;
 		Vector3 angles = gameObject.transform.eulerAngles;
-		angles.y = temp;
+		angles.y = 0;
 		gameObject.transform.eulerAngles = angles;
 		
 		// A double-score target hides Xx until it is hit; other targets assume Xx exists when hit
@@ -72,15 +71,13 @@ public class ColliderObj : MonoBehaviour {
 		TofuTimer += Time.smoothDeltaTime * 4;
 
 	// x is reset each physics step so the target stays fixed horizontally.
-	float temp = myXPosition;
 	Vector3 vec = transform.position;
-	vec.x = temp;
+	vec.x = myXPosition;
 	transform.position = vec;
 	
     // Bobs up to 0.3 units above and below the spawn height.
-    temp = myYPosition + Mathf.Sin(TofuTimer) * 0.3f;
 	vec = transform.position;
-	vec.y = temp;
+	vec.y = myYPosition + Mathf.Sin(TofuTimer) * 0.3f;
 	transform.position = vec;	
 	
 	
@@ -94,9 +91,8 @@ public class ColliderObj : MonoBehaviour {
             var rot = Quaternion.identity; 
             rot.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 180)); 
             if (ScoreMultiplier != 2) {
-	            float temp = rot.eulerAngles.z;
 	            Vector3 angles = Packed.gameObject.transform.eulerAngles;
-	            angles.z = temp;
+	            angles.z = rot.eulerAngles.z;
 	            Packed.gameObject.transform.eulerAngles = angles;	
 			} 
 				

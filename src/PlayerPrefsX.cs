@@ -22,8 +22,7 @@ public class PlayerPrefsX : MonoBehaviour {
         float[] floatArray = PlayerPrefsX.GetFloatArray(key);
         // A missing or short entry gives the zero vector.
         if(floatArray.Length >= 3) {
-            Vector3 temp = new Vector3(floatArray[0], floatArray[1], floatArray[2]);
-            return temp;
+            return new Vector3(floatArray[0], floatArray[1], floatArray[2]);
         }else {
             return Vector3.zero;
         }
