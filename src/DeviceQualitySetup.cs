@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
 
 [System.Serializable]
 public class DeviceQualitySetup : MonoBehaviour

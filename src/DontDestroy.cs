@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// This component has no body and adds no behaviour of its own.

@@ -2,7 +2,6 @@
 // it will automatically determine how to drift from rendering cmaera
 
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [System.Serializable]
