@@ -60,12 +60,12 @@ public class button_save_wallpaper : MonoBehaviour
                 	res = "1024x1024";
            	 }
 				
-				var colorFile = RuntimeServices.op_Addition(
+				var fileName = RuntimeServices.op_Addition(
 				RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(
 				"mooniacs_wallpaper", wallpaper_number.ToString()), "_"), res), ".jpg");
 				
 				
-				BjjSystemUtils.SaveImageToPhotoAlbum(colorFile);
+				BjjSystemUtils.SaveImageToPhotoAlbum(fileName);
 				
 				
 				// Only numbers 1 to 3 set a flag. The achievement needs all three flags at 1, so
@@ -80,12 +80,12 @@ public class button_save_wallpaper : MonoBehaviour
 					PlayerPrefs.SetInt("Wallpaper3",1);
 				}
 				
-				int T1 = PlayerPrefs.GetInt("Wallpaper1");
-				int T2 = PlayerPrefs.GetInt("Wallpaper2");
-				int T3 = PlayerPrefs.GetInt("Wallpaper3");
+				int wallpaper1 = PlayerPrefs.GetInt("Wallpaper1");
+				int wallpaper2 = PlayerPrefs.GetInt("Wallpaper2");
+				int wallpaper3 = PlayerPrefs.GetInt("Wallpaper3");
 				
 				
-				if (checked(T1 + T2 + T3) == 3) {
+				if (checked(wallpaper1 + wallpaper2 + wallpaper3) == 3) {
 					if (AchievementsManager.instance) AchievementsManager.instance.SetAchievementCompleted(14);
 				} 
 				
