@@ -31,7 +31,7 @@ public class PopupMgr : MonoBehaviour {
 	
 	private static PopupMgr instance;
 	
-	private static PopupMgrStyle popupSytle;
+	private static PopupMgrStyle popupStyle;
 	
 	private static bool didAlertYesNoLastFrame;
 	
@@ -116,7 +116,7 @@ public class PopupMgr : MonoBehaviour {
 			
 			callbackFunc = callback;
 			
-			popupSytle = style;
+			popupStyle = style;
 			frameNumberClosed = -1;
 			isPopupShowing = true;
 			
