@@ -227,7 +227,7 @@ public class PlayerPrefsSecure : MonoBehaviour {
 			
 			int numTests = 256;
 			
-			string[] keyes = new string[numTests];
+			string[] keys = new string[numTests];
 			int[] values = new int[numTests];
 			
 			string[] chars = new string[]{"a", "B", "c","D", "1", "F", "G", "H", "I","j", "K", "L", "m", "N", "0", "p", "q", "R" };
@@ -242,8 +242,8 @@ public class PlayerPrefsSecure : MonoBehaviour {
 					testKey += chars[((int)(UnityEngine.Random.value*1024))%numChars];
 				}
 				// A key drawn twice would let the later value overwrite the earlier one: draw again.
-				if(System.Array.IndexOf(keyes, testKey, 0, i) >= 0) { i--; continue; }
-				keyes[i] = testKey;
+				if(System.Array.IndexOf(keys, testKey, 0, i) >= 0) { i--; continue; }
+				keys[i] = testKey;
 				values[i] = (int)(UnityEngine.Random.value*1234567);
 				
 			}
@@ -251,69 +251,69 @@ public class PlayerPrefsSecure : MonoBehaviour {
 
 			//Verify that all unset strings are intact
 			for(int i=0;i<numTests;i++){
-				int val = GetInt(keyes[i]);
+				int val = GetInt(keys[i]);
 				if(val != 0){
-					Debug.LogError("Non-zero value returned from "+keyes[i]);
+					Debug.LogError("Non-zero value returned from "+keys[i]);
 				}
-				if(HadUnverifiedInt(keyes[i])) { Debug.LogError("Had unverified int from "+keyes[i] );  }
+				if(HadUnverifiedInt(keys[i])) { Debug.LogError("Had unverified int from "+keys[i] );  }
 			}
 			
 			//Test normal use
 			for(int i=0;i<numTests;i++){
 				
-				SetInt(keyes[i], values[i]);
+				SetInt(keys[i], values[i]);
 				
-				int val2 = GetInt(keyes[i]);
+				int val2 = GetInt(keys[i]);
 				
 				if(val2 != values[i]){
-					Debug.LogError("Bad value returned from "+keyes[i]+", with value: "+values[i]);
+					Debug.LogError("Bad value returned from "+keys[i]+", with value: "+values[i]);
 				}
-				if(HadUnverifiedInt(keyes[i])) { Debug.LogError("Had unverified int from "+keyes[i] +", with value: "+values[i] );  }
+				if(HadUnverifiedInt(keys[i])) { Debug.LogError("Had unverified int from "+keys[i] +", with value: "+values[i] );  }
 			}
 			
 			//Verify that set strings are intact
 			for(int i=0;i<numTests;i++){
-				int val = GetInt(keyes[i]);
+				int val = GetInt(keys[i]);
 				
 				if(val != values[i]){
-					Debug.LogError("Bad value returned from "+keyes[i]+", with value: "+values[i]);
+					Debug.LogError("Bad value returned from "+keys[i]+", with value: "+values[i]);
 				}
-				if(HadUnverifiedInt(keyes[i])) { Debug.LogError("Had unverified int from "+keyes[i] +", with value: "+values[i] );  }
+				if(HadUnverifiedInt(keys[i])) { Debug.LogError("Had unverified int from "+keys[i] +", with value: "+values[i] );  }
 			}
 			
 			//Test incorrect data
 			for(int i=0;i<numTests-1;i++){
 				
 				// The value comes from SetInt, so it is re-signed and must not be flagged.
-				SetInt(keyes[i], values[i+1]);
+				SetInt(keys[i], values[i+1]);
 				
-				int val2 = GetInt(keyes[i]);
+				int val2 = GetInt(keys[i]);
 				
 				if(val2 != values[i+1]){
-					Debug.LogError("Bad value returned from "+keyes[i]+", with value: "+values[i+1]);
+					Debug.LogError("Bad value returned from "+keys[i]+", with value: "+values[i+1]);
 				}
-				if(HadUnverifiedInt(keyes[i])) { Debug.LogError("Had unverified int from "+keyes[i] +", with value: "+values[i+1] );  }
+				if(HadUnverifiedInt(keys[i])) { Debug.LogError("Had unverified int from "+keys[i] +", with value: "+values[i+1] );  }
 			}				
 			
 			//Test incorrect write
 			for(int i=0;i<numTests-1;i++){
 				
-				SetInt(keyes[i], values[i]);
+				SetInt(keys[i], values[i]);
 				// Overwrites only the value, leaving the old signature behind, so the next read
 				// has to flag it.
-				PlayerPrefs.SetInt(keyes[i], values[i+1]);
+				PlayerPrefs.SetInt(keys[i], values[i+1]);
 				
-				int val2 = GetInt(keyes[i]);
+				int val2 = GetInt(keys[i]);
 				
 				if(val2 != values[i+1]){
-					Debug.LogError("Bad value returned from "+keyes[i]+", with value: "+values[i+1]);
+					Debug.LogError("Bad value returned from "+keys[i]+", with value: "+values[i+1]);
 				}
-				if(!HadUnverifiedInt(keyes[i])) { Debug.LogError("No unverified int from "+keyes[i] +", with value: "+values[i+1] ); }
-				else if(GetUnverifiedInt(keyes[i]) != values[i+1]) { 
-					Debug.LogError("Unverified int from "+keyes[i] +", with bad value: "+GetUnverifiedInt(keyes[i]) );
+				if(!HadUnverifiedInt(keys[i])) { Debug.LogError("No unverified int from "+keys[i] +", with value: "+values[i+1] ); }
+				else if(GetUnverifiedInt(keys[i]) != values[i+1]) { 
+					Debug.LogError("Unverified int from "+keys[i] +", with bad value: "+GetUnverifiedInt(keys[i]) );
 				}else {
-					RemoveUnverifiedInt(keyes[i]);
-					if(HadUnverifiedInt(keyes[i])){ Debug.LogError("Error removing unverified int"); }
+					RemoveUnverifiedInt(keys[i]);
+					if(HadUnverifiedInt(keys[i])){ Debug.LogError("Error removing unverified int"); }
 				}
 			}				
 			
@@ -321,15 +321,15 @@ public class PlayerPrefsSecure : MonoBehaviour {
 			//Test corrupted signature written
 			for(int i=0;i<numTests;i++){
 				
-				SetInt(keyes[i], values[i]);
-				PlayerPrefs.SetString(keyes[i]+keyExt, "~~~~~~~~~~~~~~~~");
+				SetInt(keys[i], values[i]);
+				PlayerPrefs.SetString(keys[i]+keyExt, "~~~~~~~~~~~~~~~~");
 				
-				int val2 = GetInt(keyes[i]);
+				int val2 = GetInt(keys[i]);
 				
 				if(val2 != values[i]){
-					Debug.LogError("Bad value returned from "+keyes[i]+", with value: "+values[i]);
+					Debug.LogError("Bad value returned from "+keys[i]+", with value: "+values[i]);
 				}
-				if(!HadUnverifiedInt(keyes[i])) { Debug.LogError("No unverified int from "+keyes[i] +", with value: "+values[i] ); }
+				if(!HadUnverifiedInt(keys[i])) { Debug.LogError("No unverified int from "+keys[i] +", with value: "+values[i] ); }
 				
 			}			
 			
@@ -337,8 +337,8 @@ public class PlayerPrefsSecure : MonoBehaviour {
 			//Clear created data
 			for(int i=0;i<numTests;i++){
 				
-				PlayerPrefs.DeleteKey(keyes[i]);
-				PlayerPrefs.DeleteKey(keyes[i]+keyExt);
+				PlayerPrefs.DeleteKey(keys[i]);
+				PlayerPrefs.DeleteKey(keys[i]+keyExt);
 				
 			}
 				
